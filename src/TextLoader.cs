@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Loads a text table from Resources/Text into records of type T, matching the header line against
+/// property names.
+/// </summary>
+public class TextLoader
+{
+	public TextLoader()
+	{
+		this.Separator=TextLoader.SeparatorType.comma;
+		this.textLoaderOption = new TextLoaderOption();
+		this.PropertyNameMap = new Dictionary<string, string>();
+	}
+
+	private TextLoader.SeparatorType Separator
+	{
+		get;
+		set;
+	}
+	public TextLoaderOption textLoaderOption
+	{
+		get;
+		set;
+	}
+	public IDictionary<string, string> PropertyNameMap
+	{
+		get;
+		set;
+	}
+
+	// ファイルの読み込み(csv)
+	public List<T> ReadCsvFile<T>(string fileName) where T : new()
+	{
+		this.Separator = TextLoader.SeparatorType.comma;
+		return this.ReadText<T>(fileName);
+	}
+	// ファイルの読み込み(tab)
+	public List<T> ReadTabFile<T>(string fileName) where T : new()
+	{
+		this.Separator = TextLoader.SeparatorType.tab;
+		return this.ReadText<T>(fileName);
+	}
+
+	/// <summary>
+	/// The first line is the header. Columns that match no writable property are skipped, and if
+	/// none match the result is an empty list.
+	/// </summary>
+	private List<T> ReadText<T>(string fileName) where T : new()
+	{
+		List<T> list = new List<T>();
+		TextAsset asset = Resources.Load( "Text/"+fileName ) as TextAsset;
+		using( MemoryStream stream = new MemoryStream( asset.bytes ) )
+		{
+			// MemoryStreamをEncodingして、TextReadrに渡す
+			TextReader reader = new StreamReader( stream, Encoding.GetEncoding("UTF-8") );
+			string text;
+			Type type = typeof(T);
+			text = reader.ReadLine();
+			// A plain split with no quote handling, so a field must not contain the separator.
+			string[] fieldNames = text.Split(new char[]{this.getSeparatorChar()});
+			PropertyInfo[] properties = type.GetProperties();
+			bool flag = false;
+			PropertyInfo[] array = new PropertyInfo[fieldNames.Length];
+			for (int i = 0; i < fieldNames.Length; i++)
+			{
+				System.Func<PropertyInfo,bool> mn = delegate(PropertyInfo x)
+				{
+					// A header is first mapped through PropertyNameMap, then compared to the
+					// property name case-sensitively.
+					return string.Equals(x.Name, this.getPropertyName(fieldNames[i]));
+				};
+				PropertyInfo propertyInfo = properties.FirstOrDefault(mn);
+				// Read-only properties are always dropped; with OnlyReadWrite set, write-only ones
+				// are dropped as well.
+				if (propertyInfo != null && (!propertyInfo.CanWrite || (this.textLoaderOption.OnlyReadWrite && !propertyInfo.CanRead)))
+				{
+					propertyInfo = null;
+				}
+				flag |= (propertyInfo != null);
+				array[i] = propertyInfo;
+			}
+			if (!flag)
+			{
+				return list;
+			}
+			while ((text = reader.ReadLine()) != null)
+			{
+				string[] values = text.Split(new char[]{this.getSeparatorChar()});
+				// A short row fills only the leading columns; extra values beyond the header are
+				// ignored.
+				int num = Math.Min(array.Length, values.Length);
+				T t = new T();
+				for (int j = 0; j < num; j++)
+				{
+					//実際に読み込んだ値
+					string text2 = values[j].Replace("\\n", "\n");
+					PropertyInfo propertyInfo2 = array[j];
+					if (!(propertyInfo2 == null))
+					{
+						System.Func<string,object> decoder = this.getDecoder(propertyInfo2.Name);
+						// An empty cell leaves non-string properties at their default and sets
+						// string properties to "".
+						if (text2.Length > 0)
+						{
+							if (decoder != null)
+							{
+								propertyInfo2.SetValue(t, decoder(text2), null);
+							}
+							else
+							{
+								// With no custom decoder, TypeDescriptor's converter for the
+								// property type parses the text.
+								object value = TypeDescriptor.GetConverter(propertyInfo2.PropertyType).ConvertFrom(text2);
+								propertyInfo2.SetValue(t, value, null);
+							}
+						}
+						else if (typeof(string).Equals(propertyInfo2.PropertyType))
+						{
+							propertyInfo2.SetValue(t, string.Empty, null);
+						}
+					}
+				}
+				list.Add(t);
+			}
+		}
+		return list;
+	}
+	private System.Func<string,object> getDecoder(string name)
+	{
+		if (this.textLoaderOption.ConverterMap != null && this.textLoaderOption.ConverterMap.ContainsKey(name))
+		{
+			return this.textLoaderOption.ConverterMap[name];
+		}
+		return null;
+	}
+	private string getPropertyName(string name)
+	{
+		if (this.PropertyNameMap != null && this.PropertyNameMap.ContainsKey(name))
+		{
+			return this.PropertyNameMap[name];
+		}
+		return name;
+	}
+	/// <summary>
+	/// Any unknown separator type falls back to a comma.
+	/// </summary>
+	private char getSeparatorChar()
+	{
+		char result;
+		switch (this.Separator)
+		{
+		case TextLoader.SeparatorType.comma:
+			result = ',';
+			break;
+		case TextLoader.SeparatorType.tab:
+			result = '\t';
+			break;
+		default:
+			result = ',';
+			break;
+		}
+		return result;
+	}
+	public enum SeparatorType
+	{
+		comma,
+		tab
+	}
+}
