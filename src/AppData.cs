@@ -564,6 +564,19 @@ public class CatData
 		}
 	}
 
+	/// <summary>
+	/// The cat's area, from its CatInfo row (0 when the table has no such row). Read-only, so it
+	/// is not saved.
+	/// </summary>
+	public int Area
+	{
+		get
+		{
+			CatInfo info = CatInfo.GetCatInfoById(id, subId);
+			return (info == null) ? 0 : info.AreaId;
+		}
+	}
+
 	private int id;
 	private int subId;
 	private int gotCount;
@@ -586,6 +599,18 @@ public class CatData
 		                              } );
 
 		return catData;
+	}
+
+	//ID で検索（サブIDが1の素の猫）
+	public static CatData GetCatDataById(int id)
+	{
+		return GetCatDataById(id, 1);
+	}
+
+	//条件に合う猫をすべて返す
+	public static List<CatData> GetCatDataFiltered(Predicate<CatData> match)
+	{
+		return AppData.GetInstance().playerData.cats.FindAll(match);
 	}
 
 	public static List<CatData> GetCatDatasById(int id)
@@ -636,6 +661,7 @@ public class CatData
 	}
 
 	//猫の状態
+	[XmlType("CatStatus")]
 	public enum Status
 	{
 		none=0,				//出会っていない

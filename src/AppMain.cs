@@ -25,6 +25,7 @@ public class AppMain : MonoBehaviour {
         LineStampDetails,
         Prize,
         ItemSelect,
+        CollectionArea,
     }
 
 
@@ -162,7 +163,7 @@ public class AppMain : MonoBehaviour {
         }
         else
         {
-            ChangeScene(Scene.Title);
+            ChangeScene(Scene.Splash);
         }
     }
 
@@ -284,6 +285,10 @@ public class AppMain : MonoBehaviour {
                 characterId = sceneObject.GetComponent<Collection>().characterId;
                 m_CollectionAreaNum = sceneObject.GetComponent<Collection>().areaId;
                 break;
+            case Scene.CollectionArea:
+                m_CollectionAreaPageNum = sceneObject.GetComponent<CollectionArea>().m_PageNum;
+                m_CollectionAreaNum = sceneObject.GetComponent<CollectionArea>().m_AreaId + 1;
+                break;
             case Scene.GetNeko:
                 break;
             case Scene.Details:
@@ -362,6 +367,9 @@ public class AppMain : MonoBehaviour {
         case Scene.Collection:
             sceneObject = Collection.Load(m_CollectionAreaNum);
             break;
+        case Scene.CollectionArea:
+            sceneObject = CollectionArea.Load(m_CollectionAreaPageNum);
+            break;
         case Scene.Hunting:
             if (!m_BgmPlay) {
                 m_Bgm.Play();
@@ -397,6 +405,10 @@ public class AppMain : MonoBehaviour {
     //pathのプレハブを自身の子として生成して返します
     public static GameObject CorrectInstance(string path) {
         return instance.gameObject.Load(path, instance.gameObject);
+    }
+    //pathのテクスチャをResourcesから読み込みます（不要になったらResources.UnloadAssetで開放）
+    public static Texture2D LoadAsset(string path) {
+        return Resources.Load(path) as Texture2D;
     }
 
     public void ReturnScene()

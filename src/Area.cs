@@ -1,6 +1,4 @@
 using UnityEngine;
-using AppCommon;
-using Utility;
 
 public class Area : MonoBehaviour {
 	[SerializeField]

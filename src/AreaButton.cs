@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppCommon;
 
 public class AreaButton : MonoBehaviour {
 	[SerializeField]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prem;
 using System.Collections.Generic;
 using System;
 using Ionic.Zip;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prem;
 using System.Collections.Generic;
 using System;
 using Ionic.Zip;
@@ -120,6 +119,7 @@ public class CatInfo
 
 	public String Description { get; set; }	//	猫の説明文
 	public String AlbumArea { get; set; } //	アルバム専用エリア
+	public String HeadingFileName { get; set; }	//	図鑑の見出し画像（Resources内のパス）
 
     public String AlbumFavorite { get; set; }
 	public int GraphicId { get; set; }		//	どのディレクトリの猫のグラフィックを使うか（該当する画像がないとき、古い画像データを使う）tipes: おなじgraphicIdでもあるエフェクトを使えば、全然違うほかの猫になりすますことができる(あまり使わない)
@@ -318,9 +318,9 @@ public class CatInfo
 		List<CatData> catDatas = CatData.GetCatDatasById(catId);
 		foreach (CatData catData in catDatas)
 		{
-            // A cat counts as appeared once any of its rows has a status other than NOT_APPEAR; an
+            // A cat counts as appeared once any of its rows has a status other than none; an
             // empty list gives false.
-            if (catData != null && catData.CatStatus != CatData.StatusType.NOT_APPEAR)
+            if (catData != null && catData.CatStatus != CatData.Status.none)
             {
                 isCatAppeared = true;
 				break;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cylavia.Base;
-using Ex.Neko;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cylavia.Base;
 using System.Linq;
 using System.Collections.Generic;
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cylavia.Base;
 using System.Linq;
 /// <summary>
 /// Area selection menu: shows three area buttons per page, the overall completion percentage and

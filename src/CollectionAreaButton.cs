@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Cylavia.Base;
 
 /// <summary>
 /// One area slot on the selection page. Its image loads a frame later and then reports back through

@@ -107,10 +107,10 @@ public class Details : MonoBehaviour {
     CatData catData;
     catInfo = CatInfo.GetCatInfoById(id, 1);
     catData = CatData.GetCatDataById(id, subId);
+    currentPage = (CatSprite.AccessoryType)subId;
 
     {
-      // Only cats whose SubId equals currentPage are listed. currentPage is never assigned here,
-      // so it keeps its default value.
+      // Only cats whose SubId equals currentPage, the variant shown, are listed.
       List<CatData> catDataAtSameArea = CatData.GetCatDataFiltered(x => (x.Area == catData.Area) && (x.SubId == (int)currentPage));
       List<int> catsAtSameArea = new List<int>();
       List<CatInfo> catInfosAtSameArea = new List<CatInfo>();
@@ -125,8 +125,8 @@ public class Details : MonoBehaviour {
       }
 
       foreach (var tmp in catDataAtSameArea) {
-        // Cats never seen (nobody) are left out, so paging skips them.
-        if (tmp.CatStatus != CatData.Status.nobody) {
+        // Cats never seen (none) are left out, so paging skips them.
+        if (tmp.CatStatus != CatData.Status.none) {
           catsAtSameArea.Add(tmp.Id);
         }
       }
@@ -150,6 +150,7 @@ public class Details : MonoBehaviour {
     Name.MakePixelPerfect();
     displayCatInfo();
     ShowNewIcon();
+    neko.ssSprite.ResetCat(catInfo.Id, catInfo.SubId, CatSprite.AnimationType.none, CatSprite.FlipType.LOOK_MAX);
     bool animeFlag = false;
     bool activeFlag = true;
     bool isPlayedAnimeFlag = false;
@@ -159,7 +160,7 @@ public class Details : MonoBehaviour {
       activeFlag = false;
     } else {
       switch (catData.CatStatus) {
-        case CatData.Status.nobody:
+        case CatData.Status.none:
           Silhouette();
           activeFlag = false;
           break;
@@ -223,6 +224,7 @@ public class Details : MonoBehaviour {
       SetEnableTransmission(false);
       balloon.Hide();
     }
+    FadeManager.GetInstance().FadeIn(Settings.FADE_TIME, 0.05f);
     yield return null;
   }
 
@@ -286,8 +288,8 @@ public class Details : MonoBehaviour {
       Silhouette();
       activeFlag = false;
     } else {
-      // Silhouette here still falls through into the switch, and nobody matches no case there.
-      if (catData.CatStatus == CatData.Status.nobody) {
+      // Silhouette here still falls through into the switch, and none matches no case there.
+      if (catData.CatStatus == CatData.Status.none) {
         Silhouette();
         activeFlag = false;
       }
@@ -388,15 +390,15 @@ public class Details : MonoBehaviour {
 
     if (obj.name == "Line") {
       // A contribution value of 0 means not yet rewarded.
-      if ((int)appData.playerData.GetContribution(PlayerData.ContributionsKind.LINE) == 0) {
+      if ((int)appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == 0) {
         appData.playerData.AddMoney(50);
-        appData.playerData.SetContribution(PlayerData.ContributionsKind.LINE, PlayerData.Status.got);
+        appData.playerData.SetContribution((int)OpenUrl.Contribution.LINE, PlayerData.Status.got);
       }
       OpenUrl.OpenLineURL(message, fileName);
     } else {
-      if ((int)appData.playerData.GetContribution(PlayerData.ContributionsKind.TWITTER) == 0) {
+      if ((int)appData.playerData.GetContribution((int)OpenUrl.Contribution.Twitter) == 0) {
         appData.playerData.AddMoney(50);
-        appData.playerData.SetContribution(PlayerData.ContributionsKind.TWITTER, PlayerData.Status.got);
+        appData.playerData.SetContribution((int)OpenUrl.Contribution.Twitter, PlayerData.Status.got);
       }
       OpenUrl.OpenTwitterURL(message, fileName);
     }

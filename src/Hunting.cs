@@ -427,7 +427,7 @@ public class Hunting : MonoBehaviour
 				AppMain.GetInstance().ChangeScene(AppMain.Scene.ItemSelect);
 				break;
 			case "Zukan":
-				AppMain.GetInstance().ChangeScene(AppMain.Scene.Collection);
+				AppMain.GetInstance().ChangeScene(AppMain.Scene.CollectionArea);
 				break;
 			case "Prize":
 				AppMain.GetInstance().ChangeScene(AppMain.Scene.Prize);

@@ -81,8 +81,8 @@ internal class LineStampButton : MonoBehaviour
 
         //未チェックのLINEスタンプの場合のみ NEW マークを表示
         this.newIcon.enabled = false;
-        // NEW shows only while this stamp's checked flag is noGot.
-        if ((PlayerData.Status)this.appData.playerData.GetCheckedLineStamp(id) == PlayerData.Status.noGot)
+        // NEW shows only while this stamp's checked flag is none.
+        if ((PlayerData.Status)this.appData.playerData.GetCheckedLineStamp(id) == PlayerData.Status.none)
             newIcon.enabled = true;
         // Tells the list this button has finished loading; the list counts these down before it
         // enables input.

@@ -827,10 +827,10 @@ public class Neko: MonoBehaviour
 					CatData cd = CatData.GetCatDataById(Info.Id, Info.SubId);
 					if (cd == null || cd.GotCount == 0)
 					{
-						// The like bubbles are laid out in enum order by wand type, so like_01
+						// The like bubbles are laid out in enum order by wand type, so item01
 						// plus (favourite - 1) picks the bubble for the favourite wand. This
 						// assumes GetLoveJyarashi returns 1 or more.
-						reaction.SetAnime(Reaction.ReactionType.like_01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
+						reaction.SetAnime(Reaction.ReactionType.item01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
 					}
 					
 					if (ssSprite.AnimeType == CatSprite.AnimationType.wait_01 && Info.IsSitAnime == 1)
@@ -924,7 +924,7 @@ public class Neko: MonoBehaviour
 					CatData data = CatData.GetCatDataById(Info.Id, Info.SubId); 
 					if (data == null || data.GotCount == 0)
 					{
-						reaction.SetAnime(Reaction.ReactionType.like_01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
+						reaction.SetAnime(Reaction.ReactionType.item01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
 					}
 				}
 				break;
@@ -1007,7 +1007,7 @@ public class Neko: MonoBehaviour
 				CatData cd = CatData.GetCatDataById(Info.Id, Info.SubId);
 				if (cd == null || cd.GotCount == 0)
 				{
-					reaction.SetAnime(Reaction.ReactionType.like_01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
+					reaction.SetAnime(Reaction.ReactionType.item01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
 				}
 
 				m_Cond = 16;
@@ -2211,7 +2211,7 @@ public class Neko: MonoBehaviour
 					{
 						if (cd.GotCount > 0)
 						{
-							reaction.SetAnime(Reaction.ReactionType.like_01 + ((int)Info.GetLoveJyarashi() - 1), 1, ssSprite.GetFlip());
+							reaction.SetAnime(Reaction.ReactionType.item01 + ((int)Info.GetLoveJyarashi() - 1), 1, ssSprite.GetFlip());
 						}
 						else
 						{
@@ -2225,7 +2225,7 @@ public class Neko: MonoBehaviour
 					
 					if (!react)
 					{
-						reaction.SetAnime(Reaction.ReactionType.like_01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
+						reaction.SetAnime(Reaction.ReactionType.item01 + ((int)Info.GetLoveJyarashi() - 1), 0, ssSprite.GetFlip());
 					}
 
 					// タップしたカテゴリーごとに反応が変わる

@@ -34,7 +34,7 @@ public class RareChara : MonoBehaviour
     // 状態
     public enum State
     {
-            none    = 0,    // 無効
+            done    = 0,    // 無効（次の出番まで休んでいる）
             walk    = 1,    // 歩行
             idle    = 2,    // アイドル
             circus  = 3,    // サーカス
@@ -99,7 +99,7 @@ public class RareChara : MonoBehaviour
 
         // Set directly rather than through SetState, so cond keeps its old value; SetState in Show
         // resets it before the next walk.
-        state = State.none;
+        state = State.done;
 
         // 観覧車コアラのサブ立ち絵を初期化
         koala.ResetRareCharaByAreaId( areaId );
@@ -249,7 +249,7 @@ public class RareChara : MonoBehaviour
         ssSprite.gameObject.SetActive( false );
 
         // init
-        SetState( RareChara.State.none );
+        SetState( RareChara.State.done );
     }
 
 //------------------------------------------------------------------------------
