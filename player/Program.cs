@@ -129,18 +129,17 @@ public static class Program
 	/// </summary>
 	public static void Tap(string name, string message)
 	{
-		if (GUI.Press(name)) {
-			return;
-		}
 		GameObject target = null;
 		Transform main = AppMain.GetInstance().transform;
-		for (int i = main.childCount - 1; i >= 0 && target == null; i--) {
-			Transform scene = main.GetChild(i);
-			if (scene.name != "Camera") {
-				Transform found = scene.Find(name);
-				target = found != null ? found.gameObject : null;
-				break;
-			}
+		Transform scene = main.Cast<Transform>().LastOrDefault(t => t.name != "Camera");
+		// A child the screen already has goes before an overlay button of the same text.
+		bool onScreen = scene != null && name.Split('/').Aggregate(scene, (t, n) => t == null ? null : t.Cast<Transform>().FirstOrDefault(c => c.name == n)) != null;
+		if (!onScreen && GUI.Press(name)) {
+			return;
+		}
+		if (scene != null) {
+			Transform found = scene.Find(name);
+			target = found != null ? found.gameObject : null;
 		}
 		if (target == null) {
 			target = Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).LastOrDefault(o => o.name == name);

@@ -111,7 +111,7 @@ public class Details : MonoBehaviour {
 
     {
       // Only cats whose SubId equals currentPage, the variant shown, are listed.
-      List<CatData> catDataAtSameArea = CatData.GetCatDataFiltered(x => (x.Area == catData.Area) && (x.SubId == (int)currentPage));
+      List<CatData> catDataAtSameArea = CatData.GetCatDataFiltered(x => (x.Area == catInfo.AreaId) && (x.SubId == (int)currentPage));
       List<int> catsAtSameArea = new List<int>();
       List<CatInfo> catInfosAtSameArea = new List<CatInfo>();
       foreach (var tmp in catDataAtSameArea) {

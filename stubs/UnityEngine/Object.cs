@@ -129,7 +129,8 @@ namespace UnityEngine
 		}
 
 		// Copied as the engine keeps them: values, strings, object references, and arrays and lists
-		// of those. Other references (delegates, caches) keep the new component's own value.
+		// of those. Other references (delegates, caches, arrays of more than one dimension, which
+		// the engine does not keep) keep the new component's own value.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			if (from is Transform t) {
@@ -146,7 +147,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					Type ft = f.FieldType;
 					bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
-					if (!(ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || ft.IsArray || list)) {
+					if (!(ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || (ft.IsArray && ft.GetArrayRank() == 1) || list)) {
 						continue;
 					}
 					f.SetValue(to, Remap(f.GetValue(from), map));
