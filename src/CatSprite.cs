@@ -64,10 +64,10 @@ public class CatSprite : SsSprite {
 		play_01 = 15,					// 遊ぶ（遊ぶ）
 		walk_01 = 16,					// 歩く（歩いているように歩く）
 		threat_01 = 17,						// 脅し（クリック→脅す）
-		fish_3_01 = 18,					// 釣り（右向き・前半）
-		fish_4_01 = 19,					// 釣り（右向き・後半）
-		fish_5_01 = 20,					// 釣り（左向き・前半）
-		fish_6_01 = 21,					// 釣り（左向き・後半）
+		fish_3_01 = 18,					// 釣り（反転時・前半）
+		fish_4_01 = 19,					// 釣り（反転時・後半）
+		fish_5_01 = 20,					// 釣り（前半）
+		fish_6_01 = 21,					// 釣り（後半）
 
 		/// <summary>
 		/// Count of real types; the cache holds two slots per type, one per facing.
