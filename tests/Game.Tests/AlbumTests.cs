@@ -194,25 +194,6 @@ public class AlbumTests
 		Assert.Empty(TestGame.Errors);
 	}
 
-	[Fact]
-	public void ReleaseSplashFadesInThenOpensTitleOnlyAfterItsDisplayTime()
-	{
-		AppMain main = TestGame.Start(development: false);
-		for (int i = 0; i < 120 && TestGame.Scene<Splash>() == null; i++) {
-			Engine.Step();
-		}
-		float display = (float)typeof(Splash).GetField("DISPLAY_TIME", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Engine.Run(Settings.FADE_TIME + 0.1f);
-		Assert.Equal(0f, FadeManager.GetInstance().GetAlpha());
-		Engine.Run(display - 0.2f);
-		Assert.False(main.isChange);
-		Engine.Run(0.2f);
-		Assert.True(main.isChange);
-		Engine.Run(1.5f);
-		Assert.Equal(AppMain.Scene.Title, main.GetScene());
-		Assert.NotNull(TestGame.Scene<Title>());
-	}
-
 	// Hunting (the play field, where the album button is), then the album; setup runs in between.
 	internal static void ToAlbum(Action setup = null)
 	{

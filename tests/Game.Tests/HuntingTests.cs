@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -112,6 +113,68 @@ public class HuntingTests
 		Assert.Equal(0, pull.transform.Find("play_font01_1_ssa").GetComponent<SsSprite>().PlayCount);
 		Assert.Equal(0, TestGame.Player.GetGotJyarashi(toy - 1));
 		Assert.Equal(1, TestGame.Player.selectedItem);
+	}
+
+	[Fact]
+	public void HoldingThePullDrawsTheCaughtToyPastTheEndLineAndPaysTheSecondsLeftInNp()
+	{
+		Hunting hunting = OpenField();
+		CatInfo cat = CatInfo.GetCatInfoById(1, 1);
+		int toy = (int)cat.GetLoveJyarashi();
+		TestGame.Player.selectedItem = toy;
+		TestGame.Player.SetGotJyarashi(toy - 1, 3);
+		Pull pull = StartPull(hunting, cat, toy);
+		Neko neko = SupplyPrefabParts(hunting, pull);
+		// The caught toy hangs half a stroke above the end line (FISHING_END_POS, -350).
+		hunting.foxtail.m_CurrentPos.y = -350 + cat.RegTopPosY + JyarashiPreference.GetInfo(pull.m_Preference).m_MoveLength / 2;
+		int money = TestGame.Player.money;
+
+		pull.OnPressButton();
+		for (int i = 0; i < 120 && hunting.foxtail.state != Foxtail.State.succeed; i++) {
+			Engine.Step();
+		}
+		Assert.Equal(Foxtail.State.succeed, hunting.foxtail.state);
+		Assert.True(neko.GetCaughtFoxtailPos().y <= -350);
+		int paid = (int)(ItemInfo.GetItemInfoById((ItemInfo.ItemIdType)toy).EffectiveTime - pull.m_LimitTime);
+		Assert.True(paid > 0);
+
+		Engine.Run(10);
+		Assert.Equal(money + paid, TestGame.Player.money);
+		Assert.Equal(2, TestGame.Player.GetGotJyarashi(toy - 1));
+		Assert.Equal(toy, TestGame.Player.selectedItem);
+		Assert.Equal(Neko.StateType.succeed, neko.state);
+		Assert.False(pull.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PullingOverAndOverSoursTheCatsMoodStrokeByStrokeUntilItTires()
+	{
+		Hunting hunting = OpenField();
+		CatInfo cat = CatInfo.GetCatInfoById(1, 1);
+		int toy = Enumerable.Range(1, ItemInfo.MAX_ITEM_NUM).First(t => cat.GetJyarashiPreference((ItemInfo.ItemIdType)t) == JyarashiPreference.Preference.e_Like);
+		Pull pull = StartPull(hunting, cat, toy);
+		Neko neko = SupplyPrefabParts(hunting, pull);
+		JyarashiPreference row = JyarashiPreference.GetInfo(pull.m_Preference);
+		int strokes = (int)Math.Ceiling(10 / row.m_BadMoodParam);
+		// Held above the end line by more than all those strokes cover (each one m_Acceleration longer).
+		hunting.foxtail.m_CurrentPos.y = -350 + cat.RegTopPosY + (strokes + 1) * row.m_MoveLength + row.m_Acceleration * strokes * (strokes - 1) / 2;
+
+		pull.OnPressButton();
+		List<float> moods = new List<float> { 0 };
+		for (int i = 0; i < 900 && neko.state != Neko.StateType.rolling; i++) {
+			Engine.Step();
+			if (pull.m_BadMoodParam != moods.Last()) {
+				moods.Add(pull.m_BadMoodParam);
+			}
+		}
+		Assert.Equal(Enumerable.Range(0, strokes + 1).Select(n => n * row.m_BadMoodParam), moods);
+		Assert.Equal(Neko.StateType.rolling, neko.state);
+		Assert.NotEqual(Foxtail.State.succeed, hunting.foxtail.state);
+
+		Engine.Run(2);
+		Assert.Equal(Neko.StateType.failed, neko.state);
+		Assert.Equal(1, pull.transform.Find("play_font01_1_ssa").GetComponent<SsSprite>().PlayCount);
+		Assert.Equal(0, pull.transform.Find("play_font02_1_ssa").GetComponent<SsSprite>().PlayCount);
 	}
 
 	[Theory]
@@ -268,6 +331,30 @@ public class HuntingTests
 		Pull pull = hunting.GetComponentInChildren<Pull>();
 		pull.Enabled(neko);
 		return pull;
+	}
+
+	// What the prefabs' inspectors give the pull: its two sounds (pull, countdown), the tens digit's
+	// tween reporting its flight, the toy's colliders, the cat's sprite and the money's six digits.
+	static Neko SupplyPrefabParts(Hunting hunting, Pull pull)
+	{
+		pull.gameObject.AddComponent<AudioSource>();
+		pull.gameObject.AddComponent<AudioSource>();
+		typeof(Pull).GetField("m_Audio", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pull, pull.GetComponents<AudioSource>());
+		TweenPosition tens = pull.transform.Find("Timer/00").GetComponent<TweenPosition>();
+		tens.eventReceiver = pull.gameObject;
+		tens.callWhenFinished = "LeftTimerMoveEnd";
+		hunting.foxtail.gameObject.AddComponent<BoxCollider>();
+		GameObject head = hunting.foxtail.transform.Find("HeadPos").gameObject;
+		hunting.foxtail.m_ShakeHeadTopCollider = head.AddComponent<SphereCollider>();
+		hunting.foxtail.m_StopHeadTopCollider = head.AddComponent<SphereCollider>();
+		Neko neko = hunting.GetComponentInChildren<Neko>();
+		neko.ssSprite = neko.transform.Find("TopObj/Neko").GetComponent<CatSprite>();
+		for (int i = 0; i < 6; i++) {
+			hunting.m_MoneyObj.transform.Find("Digit" + i).GetComponent<UISprite>();
+		}
+		UnityEngine.Object.DestroyImmediate(hunting.m_Money);
+		hunting.m_Money = hunting.m_MoneyObj.AddComponent<Money>();
+		return neko;
 	}
 
 	static string TimerText(Pull pull)

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,13 +22,24 @@ public class StartTests
 	}
 
 	[Fact]
-	public void ReleaseStartShowsTheSplashThenTitle()
+	public void ReleaseStartFadesInTheSplashThenOpensTitleOnlyAfterItsDisplayTime()
 	{
-		AppMain main = TestGame.Started(development: false);
+		AppMain main = TestGame.Start(development: false);
+		for (int i = 0; i < 120 && TestGame.Scene<Splash>() == null; i++) {
+			Engine.Step();
+		}
 		Assert.Equal(AppMain.Scene.Splash, main.GetScene());
 		Assert.Null(main.GetComponent<AppDebug>());
-		Engine.Run(4);
+		float display = (float)typeof(Splash).GetField("DISPLAY_TIME", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Engine.Run(Settings.FADE_TIME + 0.1f);
+		Assert.Equal(0f, FadeManager.GetInstance().GetAlpha());
+		Engine.Run(display - 0.2f);
+		Assert.False(main.isChange);
+		Engine.Run(0.2f);
+		Assert.True(main.isChange);
+		Engine.Run(1.5f);
 		Assert.Equal(AppMain.Scene.Title, main.GetScene());
+		Assert.NotNull(TestGame.Scene<Title>());
 		Assert.Null(TestGame.Scene<Splash>());
 		Assert.Empty(TestGame.Errors);
 	}
