@@ -1,8 +1,9 @@
 // Stand-in for the game engine's Resources folder and TextAsset. A file Resources/<path>.csv, .txt
 // or .bytes beside the program is a TextAsset. Everything else is missing art and gets a blank
-// placeholder named after the path: under Prefabs/ a blank prefab, a name ending in _ssa a blank
-// SsAnimation, otherwise a blank texture. A path loads the same object each time. Also WWW's URL
-// escaping (the only part of WWW the game uses; there is no network).
+// placeholder named after the path: under Prefabs/ a blank prefab (carrying the game's script
+// named after it), a name ending in _ssa a blank SsAnimation, otherwise a blank texture. A path
+// loads the same object each time. Also WWW's URL escaping (the only part of WWW the game uses;
+// there is no network).
 using System;
 using System.Collections.Generic;
 using System.IO;
