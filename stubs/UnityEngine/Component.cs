@@ -235,8 +235,5 @@ namespace UnityEngine
 	// Work the engine does in the background; here it is always already done.
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone {
-			get { return true; }
-		}
 	}
 }

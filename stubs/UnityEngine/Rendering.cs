@@ -67,11 +67,6 @@ namespace UnityEngine
 			return (Color[])pixels.Clone();
 		}
 
-		public void SetPixels(Color[] colors)
-		{
-			pixels = (Color[])colors.Clone();
-		}
-
 		// Copies the source area of the active render target (nothing was drawn on it: black) to
 		// (destX, destY).
 		public void ReadPixels(Rect source, int destX, int destY)

@@ -36,9 +36,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -54,7 +52,6 @@ namespace UnityEngine
 		static Touch? touch;
 		static readonly HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> lastKeys = new HashSet<KeyCode>();
 
 		// One finger, from the next frame on: Began and Moved become Stationary after their frame,
 		// Ended and Canceled lift it.
@@ -83,16 +80,9 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			if (touchQueued) {
-				Touch? t = queuedTouch;
-				if (t.HasValue && touch.HasValue) {
-					Touch moved = t.Value;
-					moved.deltaPosition = moved.position - touch.Value.position;
-					t = moved;
-				}
-				touch = t;
+				touch = queuedTouch;
 				touchQueued = false;
 			}
-			lastKeys = keys;
 			keys = new HashSet<KeyCode>(queuedKeys);
 		}
 
@@ -104,7 +94,6 @@ namespace UnityEngine
 					touch = null;
 				} else {
 					t.phase = TouchPhase.Stationary;
-					t.deltaPosition = Vector2.zero;
 					touch = t;
 				}
 			}
@@ -117,7 +106,6 @@ namespace UnityEngine
 			touch = null;
 			queuedKeys.Clear();
 			keys = new HashSet<KeyCode>();
-			lastKeys = new HashSet<KeyCode>();
 		}
 
 		public static int touchCount {
@@ -135,16 +123,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return keys.Contains(key) && !lastKeys.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !keys.Contains(key) && lastKeys.Contains(key);
 		}
 	}
 }
