@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -149,26 +148,12 @@ public static class Program
 			return;
 		}
 		for (Transform t = target.transform; t != null; t = t.parent) {
-			if (t.GetComponents<MonoBehaviour>().Any(b => HasMethod(b.GetType(), message))) {
-				try {
-					t.gameObject.SendMessage(message, target);
-				} catch (Exception e) {
-					Engine.OnError(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
-				}
+			if (t.GetComponents<MonoBehaviour>().Any(b => Engine.FindMethod(b.GetType(), message, true) != null)) {
+				t.gameObject.SendMessage(message, target);
 				return;
 			}
 		}
 		Console.WriteLine("no receiver of " + message + " for " + name);
-	}
-
-	static bool HasMethod(Type type, string name)
-	{
-		for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
-			if (type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == name)) {
-				return true;
-			}
-		}
-		return false;
 	}
 
 	static void Drag(Vector2 from, Vector2 to)

@@ -126,7 +126,7 @@ namespace UnityEngine
 
 		// The method a message reaches: on the most derived type declaring one by that name that
 		// fits (with an argument, one taking a parameter first, else one taking none).
-		internal static MethodInfo FindMethod(Type type, string name, bool hasArg)
+		public static MethodInfo FindMethod(Type type, string name, bool hasArg)
 		{
 			if (methods.TryGetValue((type, name, hasArg), out MethodInfo m)) {
 				return m;
