@@ -332,7 +332,7 @@ public class PlayerData : SaveData {
 	public int[] gotChallenge;
 	/// <summary>
 	/// The array lengths come from the current table sizes. LoadPlayerData resizes gotLineStamp
-	/// when a loaded save has a different length.
+	/// and checkedLineStamp when a loaded save has a different length.
 	/// </summary>
 	public PlayerData()
 	{
@@ -876,6 +876,8 @@ public class AppData
 			
 			SavePlayerData();
 		}
+		//確認済みのスタンプも同じ個数にそろえる
+		Array.Resize(ref playerData.checkedLineStamp, LineStampInfo.MAX_NUM);
 		return true;
 	}
 	//ゲーム終了時のプレイヤー情報の保存

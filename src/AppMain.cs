@@ -206,7 +206,7 @@ public class AppMain : MonoBehaviour {
         }
 
         //ミッションの更新チェック
-        if(appData.playerData.lastDate.Day != System.DateTime.Now.Day)
+        if(appData.playerData.lastDate.Date != System.DateTime.Now.Date)
         {
             for(int missionIndex = 0;missionIndex < appData.playerData.GetContribution().Length;missionIndex++)
             {

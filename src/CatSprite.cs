@@ -19,9 +19,9 @@ public class CatSprite : SsSprite {
 		ac_egg_l = 9,
 
 		/// <summary>
-		/// max is 7, the same value as ac_hat_l, so parsing or printing 7 can give either name.
+		/// One past the last accessory, so no accessory shares its value.
 		/// </summary>
-		max = 7,
+		max = 10,
 	}
 
 	// The Cat animation type

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class Collection : MonoBehaviour
 {
     private bool isDisableScreen = false;
-	public static int CAT_COL_NUM = 2;
+	public static int CAT_COL_NUM = 3;
 	public static int CAT_ROW_NUM = 3;
     /// <summary>
     /// The array is indexed as [row, column].
@@ -199,7 +199,7 @@ public class Collection : MonoBehaviour
 
         // initCount must equal the number of cells that call Show. Hidden cells never call
         // Standby.
-        initCount = catIds.Count;
+        initCount = Mathf.Min(catIds.Count, CAT_ROW_NUM * CAT_COL_NUM);
 
         for(int i=0; i < CAT_ROW_NUM; i++)
         {

@@ -134,8 +134,9 @@ public class Details : MonoBehaviour {
       
       // 猫３匹の時は、中キャラが最後でなく中に入る。
       if (this.catsAtSameArea.Length == 3) {
+        int middle = this.catsAtSameArea[1];
         this.catsAtSameArea[1] = this.catsAtSameArea[2];
-        this.catsAtSameArea[2] = -1;
+        this.catsAtSameArea[2] = middle;
       }
     }
     // Gives -1 when the cat is not in the list. That hides Prev, and also hides Next for a one-cat

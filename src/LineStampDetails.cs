@@ -104,17 +104,17 @@ public class LineStampDetails : MonoBehaviour
       JPGEncoder encoder = new JPGEncoder(tex.GetPixels(), tex.width, tex.height, 100);
       encoder.doEncoding();
 
-      // The success text is set before writing; any caught failure replaces it. Other exception
-      // types are not caught here.
+      // The success text is set before writing; a failure to make the folder or write the file
+      // replaces it.
       resultMessage.text = string.Format("{0}に\nダウンロードしました。\nギャラリーに反映されていない場合は、\n電源を入れなおしてみてください。", Settings.PICTURES_PATH);
-      if (!Directory.Exists(Settings.PICTURES_PATH))
-      {
-        Directory.CreateDirectory(Settings.PICTURES_PATH);
-      }
       try
       {
+        if (!Directory.Exists(Settings.PICTURES_PATH))
+        {
+          Directory.CreateDirectory(Settings.PICTURES_PATH);
+        }
         //ファイルを保存（バイナリ）
-        File.WriteAllBytes(string.Format("{0}/{1}.png", Settings.PICTURES_PATH, stampInfo.FileName), encoder.GetBytes());
+        File.WriteAllBytes(string.Format("{0}/{1}.jpg", Settings.PICTURES_PATH, stampInfo.FileName), encoder.GetBytes());
       }
       catch (DriveNotFoundException e)
       {
@@ -127,6 +127,16 @@ public class LineStampDetails : MonoBehaviour
         resultMessage.text = string.Format("保存に失敗しました。\n{0}が\nmicroSD内に存在しません。", Settings.PICTURES_PATH);
       }
       catch (IsolatedStorageException e)
+      {
+        AppDebug.Log("error：" + e.Message);
+        resultMessage.text = string.Format("保存に失敗しました。\n{0}へ書き込み中に\n障害が発生しました。", Settings.PICTURES_PATH);
+      }
+      catch (System.UnauthorizedAccessException e)
+      {
+        AppDebug.Log("error：" + e.Message);
+        resultMessage.text = string.Format("保存に失敗しました。\n{0}への書き込みが\n許可されていません。", Settings.PICTURES_PATH);
+      }
+      catch (IOException e)
       {
         AppDebug.Log("error：" + e.Message);
         resultMessage.text = string.Format("保存に失敗しました。\n{0}へ書き込み中に\n障害が発生しました。", Settings.PICTURES_PATH);

@@ -34,7 +34,7 @@ public class NekoView : MonoBehaviour
 		SetSelectAcc(m_SelectAccObjName, Color.red);
 		
 		m_Neko.m_Pos = new Vector3(0, -280, 0);
-		m_Neko.ssSprite.ResetCat(1, 1, CatSprite.AnimationType.none, CatSprite.FlipType.LOOK_MAX);
+		m_Neko.ssSprite.ResetCat(m_Neko.Info.Id, m_Neko.Info.SubId, CatSprite.AnimationType.none, CatSprite.FlipType.LOOK_MAX);
 		m_Neko.ssSprite.SetAnime(m_Act, 0);
 
 		yield return null;

@@ -183,6 +183,7 @@ public class Prize : MonoBehaviour
 	//エリア名の表示コルーチン
 	IEnumerator ShowAreaName()
 	{
+		UnloadArea();
 		areaName.mainTexture = (Texture2D)Resources.Load (string.Format("{0}/prize_area_{1:00}", Settings.PRIZE_TEXTURE_PATH, areaInfo.DesignId));
 
 		yield return null;

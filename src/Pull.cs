@@ -272,6 +272,7 @@ public class Pull : MonoBehaviour
 			{
 				m_TouchTime = 0.0f;
 				m_Cond = 0x0100;
+				break;
 			}
 			// Holding for m_CheckTime seconds starts one pull stroke. The stroke covers
 			// m_MoveLength downward over m_PullTime seconds.
@@ -646,6 +647,7 @@ public class Pull : MonoBehaviour
 	public IEnumerator AddMoneyEffect()
 	{
 		m_PullButtonObj.SetActive(false);
+		m_LeftTimerMoveEnd = false;
 
 		//タイマーを消す. 
 		for (int cnt = 2; cnt < 5; ++cnt)

@@ -247,6 +247,7 @@ public class RareChara : MonoBehaviour
         isRareView = false;
         koala.gameObject.SetActive( false );
         ssSprite.gameObject.SetActive( false );
+        shadow.gameObject.SetActive( false );
 
         // init
         SetState( RareChara.State.done );

@@ -120,6 +120,7 @@ namespace UnityEngine
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
+		public static int Min(int a, int b) => Math.Min(a, b);
 	}
 
 	public static class Random

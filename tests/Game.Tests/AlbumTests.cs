@@ -106,7 +106,7 @@ public class AlbumTests
 		TestGame.Scene<CollectionArea>().SelectArea(0);
 		Engine.Run(2);
 		Collection page = TestGame.Scene<Collection>();
-		Character[] cells = page.GetComponentsInChildren<Character>();
+		Character[] cells = Shown(page);
 		int[] cats = AppData.GetInstance().CatInfos.Where(i => i.AreaId == 1 && !i.IsRare && i.Id != CatInfo.TUTORIAL_ID).Select(i => i.Id).Distinct().ToArray();
 		Assert.Equal(cats.Length, cells.Length);
 		Assert.Equal(new[] { true, false, false }, cells.Take(3).Select(c => c.newGet.enabled));
@@ -124,6 +124,28 @@ public class AlbumTests
 		Engine.Run(2);
 		Assert.Equal(AppMain.Scene.Details, main.GetScene());
 		Assert.Equal(1, TestGame.Scene<Details>().catInfo.Id);
+	}
+
+	[Theory]
+	[InlineData(2, 8)]		// cats 8 and 9 moved into area 1: 8 cats
+	[InlineData(6, 9)]		// cats 8 to 13: 12 cats, the first 9 shown
+	public void AreaPageShowsUpToNineCatsAndThenOpensItsButtons(int moved, int shown)
+	{
+		TestGame.Started();
+		WireCell();
+		Parts<UITexture>("CollectionArea", "Buttons/Prev", "Buttons/Next");
+		Parts<UITexture>("Collection", "Buttons/Prev", "Buttons/Next", "Buttons/Close");
+		Parts<UISprite>("Collection", "Percents/0", "Percents/1", "Percents/2");
+		foreach (CatInfo info in AppData.GetInstance().CatInfos.Where(i => i.Id >= 8 && i.Id < 8 + moved)) {
+			info.AreaId = 1;
+		}
+		ToAlbum();
+		TestGame.Scene<CollectionArea>().SelectArea(0);
+		Engine.Run(2);
+		Collection page = TestGame.Scene<Collection>();
+		Assert.Equal(shown, Shown(page).Length);
+		// Standby has run for every shown cell: Prev is hidden on the first page
+		Assert.False(page.transform.Find("Buttons/Prev").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -174,6 +196,34 @@ public class AlbumTests
 	}
 
 	[Fact]
+	public void DetailsPagesThroughAllThreeOfAnAreaWithThreeSeenCats()
+	{
+		TestGame.Started();
+		foreach (int cat in new[] { 1, 2, 3 }) {
+			CatData.SaveCatData(cat, 1, CatData.Status.caught);
+		}
+		Details details = OpenDetails(1);
+		foreach (int cat in new[] { 3, 2 }) {
+			Program.Tap("Buttons/Next", "OnClick");
+			Engine.Run(1.5f);
+			Assert.Equal(cat, details.catInfo?.Id);
+		}
+		Assert.False(details.transform.Find("Buttons/Next").gameObject.activeSelf);
+		Assert.Empty(TestGame.Errors);
+	}
+
+	[Fact]
+	public void DetailsOfACatMetOnlyAsAVariantOpensOnItsUnseenPlainPage()
+	{
+		TestGame.Started();
+		CatData.SaveCatData(5, 2, CatData.Status.caught);
+		Details details = OpenDetails(5);
+		Assert.Empty(TestGame.Errors);
+		Assert.False(details.ObjNew.activeSelf);
+		Assert.Equal(0f, FadeManager.GetInstance().GetAlpha());
+	}
+
+	[Fact]
 	public void VariantTabsShowEachVariantAndMarkANewCatchSeen()
 	{
 		TestGame.Started();
@@ -205,6 +255,12 @@ public class AlbumTests
 		}
 		TestGame.Errors.Clear();
 		Engine.Run(2);
+	}
+
+	// The cells of an area page that show a cat.
+	static Character[] Shown(Collection page)
+	{
+		return page.GetComponentsInChildren<Character>().Where(c => c.characterObj.activeSelf).ToArray();
 	}
 
 	static UITexture[] AreaViews()

@@ -271,7 +271,14 @@ public class HuntingTests
 		rare.state = RareChara.State.walk;
 		rare.isEnable = rare.isRareView = true;
 		rare.ssSprite.gameObject.SetActive(true);
-		Engine.Run(25);
+		rare.shadow.SetActive(true);
+		for (int i = 0; i < 1500 && rare.state != RareChara.State.done; i++) {
+			Engine.Step();
+		}
+		// Hidden with its shadow when the visit ends
+		Assert.False(rare.ssSprite.gameObject.activeSelf);
+		Assert.False(rare.shadow.activeSelf);
+		Engine.Run(1);
 
 		Assert.Equal(1, CatData.GetCatDataById(rare.ssSprite.rareCharaInfo.Id, 1).GotCount);
 		Assert.Equal(RareChara.State.done, rare.state);

@@ -109,6 +109,7 @@ public class SaveTests
 		string folder = AppData.PATH_DATA;
 		TestGame.Player.money = 777;
 		TestGame.Player.gotLineStamp = new[] { PlayerData.Status.none, PlayerData.Status.got };
+		TestGame.Player.checkedLineStamp = new[] { PlayerData.Status.none, PlayerData.Status.got };
 		TestGame.Player.SetDirty(true);
 		Assert.True(AppData.GetInstance().SavePlayerData());
 
@@ -116,6 +117,8 @@ public class SaveTests
 		Assert.Equal(777, TestGame.Player.money);
 		Assert.Equal(LineStampInfo.MAX_NUM, TestGame.Player.gotLineStamp.Length);
 		Assert.Equal(PlayerData.Status.got, TestGame.Player.GetGotLineStamp(1));
+		Assert.Equal(PlayerData.Status.got, TestGame.Player.GetCheckedLineStamp(1));
+		Assert.Equal(PlayerData.Status.none, TestGame.Player.GetCheckedLineStamp(LineStampInfo.MAX_NUM - 1));
 		Assert.Empty(Directory.GetFiles(folder, "player0*.dat"));
 	}
 

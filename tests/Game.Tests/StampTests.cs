@@ -55,7 +55,7 @@ public class StampTests
 		ToList();
 		LineStampDetails details = Choose();
 		string name = AppData.GetInstance().LineStampInfos[2].FileName;
-		string file = Path.Combine(Settings.PICTURES_PATH, name + ".png");
+		string file = Path.Combine(Settings.PICTURES_PATH, name + ".jpg");
 		File.Delete(file);
 		Click(details, "Download");
 		byte[] jpeg = File.ReadAllBytes(file);
@@ -69,6 +69,31 @@ public class StampTests
 		Assert.True(result.enabled);
 		Assert.StartsWith(Settings.PICTURES_PATH, result.text);
 		Assert.False(details.transform.Find("Description").GetComponent<UILabel>().enabled);
+		Assert.Empty(TestGame.Errors);
+	}
+
+	[Theory]
+	[InlineData(false, "許可されていません")]	// the stamp's file name is taken by a folder
+	[InlineData(true, "障害が発生しました")]	// the Pictures folder's name is taken by a file
+	public void ADownloadThatCannotBeWrittenSaysSo(bool folderIsAFile, string says)
+	{
+		TestGame.Started();
+		Got(3);
+		ToList();
+		LineStampDetails details = Choose();
+		string pictures = Settings.PICTURES_PATH;
+		Settings.PICTURES_PATH = Path.Combine(AppData.PATH_DATA, "Pictures");
+		if (folderIsAFile) {
+			File.WriteAllText(Settings.PICTURES_PATH, "");
+		} else {
+			Directory.CreateDirectory(Path.Combine(Settings.PICTURES_PATH, AppData.GetInstance().LineStampInfos[2].FileName + ".jpg"));
+		}
+		try {
+			Click(details, "Download");
+		} finally {
+			Settings.PICTURES_PATH = pictures;
+		}
+		Assert.Contains(says, details.transform.Find("ResultMessage").GetComponent<UILabel>().text);
 		Assert.Empty(TestGame.Errors);
 	}
 
