@@ -94,18 +94,11 @@ public class AlbumTests
 	public void AreaPageShowsItsCatsWithSilhouettesForUnmetOnesAndAMetCatOpensDetails()
 	{
 		AppMain main = TestGame.Started();
-		WireCell();
-		Parts<UITexture>("CollectionArea", "Buttons/Prev", "Buttons/Next");
-		Parts<UITexture>("Collection", "Buttons/Prev", "Buttons/Next", "Buttons/Close");
-		Parts<UISprite>("Collection", "Percents/0", "Percents/1", "Percents/2");
-		ToAlbum(() => {
+		Collection page = AreaPage(() => {
 			CatData.SaveCatData(1, 1, CatData.Status.caught);
 			CatData.SaveCatData(1, 2, CatData.Status.caught);
 			CatData.SaveCatData(2, 1, CatData.Status.looked);
 		});
-		TestGame.Scene<CollectionArea>().SelectArea(0);
-		Engine.Run(2);
-		Collection page = TestGame.Scene<Collection>();
 		Character[] cells = Shown(page);
 		int[] cats = AppData.GetInstance().CatInfos.Where(i => i.AreaId == 1 && !i.IsRare && i.Id != CatInfo.TUTORIAL_ID).Select(i => i.Id).Distinct().ToArray();
 		Assert.Equal(cats.Length, cells.Length);
@@ -132,17 +125,10 @@ public class AlbumTests
 	public void AreaPageShowsUpToNineCatsAndThenOpensItsButtons(int moved, int shown)
 	{
 		TestGame.Started();
-		WireCell();
-		Parts<UITexture>("CollectionArea", "Buttons/Prev", "Buttons/Next");
-		Parts<UITexture>("Collection", "Buttons/Prev", "Buttons/Next", "Buttons/Close");
-		Parts<UISprite>("Collection", "Percents/0", "Percents/1", "Percents/2");
 		foreach (CatInfo info in AppData.GetInstance().CatInfos.Where(i => i.Id >= 8 && i.Id < 8 + moved)) {
 			info.AreaId = 1;
 		}
-		ToAlbum();
-		TestGame.Scene<CollectionArea>().SelectArea(0);
-		Engine.Run(2);
-		Collection page = TestGame.Scene<Collection>();
+		Collection page = AreaPage();
 		Assert.Equal(shown, Shown(page).Length);
 		// Standby has run for every shown cell: Prev is hidden on the first page
 		Assert.False(page.transform.Find("Buttons/Prev").gameObject.activeSelf);
@@ -255,6 +241,20 @@ public class AlbumTests
 		}
 		TestGame.Errors.Clear();
 		Engine.Run(2);
+	}
+
+	// Area 1's album page, its cells and buttons wired as their prefabs would be; setup runs on the
+	// play field before the album opens.
+	static Collection AreaPage(Action setup = null)
+	{
+		WireCell();
+		Parts<UITexture>("CollectionArea", "Buttons/Prev", "Buttons/Next");
+		Parts<UITexture>("Collection", "Buttons/Prev", "Buttons/Next", "Buttons/Close");
+		Parts<UISprite>("Collection", "Percents/0", "Percents/1", "Percents/2");
+		ToAlbum(setup);
+		TestGame.Scene<CollectionArea>().SelectArea(0);
+		Engine.Run(2);
+		return TestGame.Scene<Collection>();
 	}
 
 	// The cells of an area page that show a cat.
