@@ -19,12 +19,12 @@ public class AppDebug : MonoBehaviour
     //クラス定義
     //-----------------------------------------------
     //WindowId
+    /// <summary>
+    /// These values are also the GUI window ids and drive the cascade offset in the base
+    /// constructor, so each must be unique and must differ from button (6).
+    /// </summary>
     public enum WindowId
     {
-        /// <summary>
-        /// These values are also the GUI window ids and drive the cascade offset in the base
-        /// constructor, so each must be unique and must differ from button (6).
-        /// </summary>
         time = 1,
         memory = 2,
         device = 3,

@@ -275,15 +275,15 @@ public class CatSprite : SsSprite {
 		// If this cat has no such asset, the shared set is used instead: munchkin04 for two-sided
 		// cats, munchkin01 for mirrored ones.
 		if (animationArray [index] == null) {
-			animationArray[index] = (SsAnimation) Resources.Load (string.Format ("{0}/munchkin{1:00}/assets/munchkin{1:00}_{2}_ssa", Neko.PATH, (int)graphid, animation));
+			animationArray[index] = (SsAnimation) Resources.Load (string.Format ("{0}/munchkin{1:00}/assets/munchkin{1:00}_{2}_ssa", Neko.PATH, graphid, animation));
 		}
 	}
 	
 	/// <summary>
 	/// Changes the Accessory
 	/// </summary>
-	/// <param name="t">T.</param>
-	private void ChangeAccessory(AccessoryType t) {
+	/// <param name="accessory">The accessory to show.</param>
+	private void ChangeAccessory(AccessoryType accessory) {
 		SsAnimation temp = Animation;
 		// Setting the same animation again after null makes the sprite rebuild its parts before
 		// they are shown or hidden.
@@ -295,7 +295,7 @@ public class CatSprite : SsSprite {
 			return;
 		}
 
-		switch (t) {
+		switch (accessory) {
 			case AccessoryType.ac_hat:
 			case AccessoryType.ac_hat_l:
 				// Hats and eggs have mirrored _l parts; the _l one is used only on mirrored cats
@@ -323,7 +323,7 @@ public class CatSprite : SsSprite {
 				}
 				break;
 			default:
-				Accessory = t;
+				Accessory = accessory;
 				break;
 		}
 
@@ -473,7 +473,7 @@ public class CatSprite : SsSprite {
 	{
 		// Reads the Neko two levels above the collider before the tag check, so every collider
 		// hitting this needs that parent chain.
-		Neko n = collider.gameObject.transform.parent.parent.GetComponent<Neko>() as Neko;
+		Neko n = collider.gameObject.transform.parent.parent.GetComponent<Neko>();
 
 		if (collider.tag == "Neko") {
 			// Records which cat hit this one only while that cat is playful or threatening; HitId

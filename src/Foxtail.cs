@@ -30,8 +30,7 @@ public class Foxtail : MonoBehaviour {
 	public int id;
 
 	/// <summary>
-	/// Field initializers cannot use INIT_POS and INIT_ROTATE reliably here, since they are
-	/// declared later; Load assigns both again.
+	/// Public, so a prefab's saved values may replace the initializers; Load assigns both again.
 	/// </summary>
 	public Vector3 m_CurrentPos = INIT_POS;
 	public Quaternion m_CurrentRot = INIT_ROTATE;
@@ -214,10 +213,8 @@ public class Foxtail : MonoBehaviour {
 				if (swipe != 0) {
 					// Each 64 units of swipe adds 1 to the swing, capped at plus or minus the
 					// item's Coefficient.
-					float foxtailFrame = swipe / 64;
-					
 					// うごかる値
-					m_FoxtailFrame += foxtailFrame;
+					m_FoxtailFrame += swipe / 64;
 					
 					if (m_FoxtailFrame > info.Coefficient)
 					{
@@ -383,9 +380,7 @@ public class Foxtail : MonoBehaviour {
 	/// <returns>つるし力</returns>
 	public float GetShakePower() {
 		// A 64-unit swipe gives a power of 1, matching the scale used for the swing.
-		float shakePower = m_ShakePower / 64;
-		
-		return Mathf.Abs(shakePower);
+		return Mathf.Abs(m_ShakePower / 64);
 	}
 
 	public void Pause(bool pause)

@@ -30,8 +30,7 @@ public class GetNeko : MonoBehaviour {
 
 	public static GameObject Load(int id, int subId) {
 		// アイテム生成
-		string sceneObject = "Prefabs/GetNeko";
-		GameObject getNeko = AppMain.CorrectInstance(sceneObject);
+		GameObject getNeko = AppMain.CorrectInstance("Prefabs/GetNeko");
 		GetNeko _this = getNeko.GetComponent<GetNeko>();
 		_this.appData = AppData.GetInstance();
 		
@@ -47,7 +46,7 @@ public class GetNeko : MonoBehaviour {
 	}
 	
 	void Start() {
-		balloon = transform.Find("NPBalloon").GetComponent<NPBalloon>();;
+		balloon = transform.Find("NPBalloon").GetComponent<NPBalloon>();
 		buttons = transform.Find("Buttons").GetComponentsInChildren<UIButton>();
 		// During the tutorial the buttons stay disabled so only the tutorial can move on.
 		if (appData.playerData.tutorial == 0) {
@@ -283,17 +282,16 @@ public class GetNeko : MonoBehaviour {
 		fileName = Settings.SCREEN_SHOT_FILE;
 		
 		if (obj.name == "Line") {
-			// Each share target pays 50 only the first time; slot 0 is Line and slot 1 is the
-			// other service.
-			if (appData.playerData.GetContribution(0) == PlayerData.Status.none) {
+			// Each share target pays 50 only the first time.
+			if (appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == PlayerData.Status.none) {
 				appData.playerData.AddMoney(50);
-				appData.playerData.SetContribution(0, PlayerData.Status.got);
+				appData.playerData.SetContribution((int)OpenUrl.Contribution.LINE, PlayerData.Status.got);
 			}
 			OpenUrl.OpenLineURL(message, fileName);
 		} else {
-			if (appData.playerData.GetContribution(1) == PlayerData.Status.none) {
+			if (appData.playerData.GetContribution((int)OpenUrl.Contribution.Twitter) == PlayerData.Status.none) {
 				appData.playerData.AddMoney(50);
-				appData.playerData.SetContribution(1, PlayerData.Status.got);
+				appData.playerData.SetContribution((int)OpenUrl.Contribution.Twitter, PlayerData.Status.got);
 			}
 			OpenUrl.OpenTwitterURL(message, fileName);
 		}

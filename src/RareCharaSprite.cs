@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RareCharaSprite : SsSprite
 {
-	#region LookType
+	#region AnimationCategory
 	/// <summary>
 	/// none is -1 so that it sits outside the range of real categories.
 	/// </summary>
@@ -45,13 +45,11 @@ public class RareCharaSprite : SsSprite
 	#region AnimationType
 	/// <summary>
 	/// アニメタイプ
+	/// The order here fixes the slot each clip takes in animationArray; max must stay last
+	/// because it sizes the array.
 	/// </summary>
 	public enum AnimationType
 	{
-		/// <summary>
-		/// The order here fixes the slot each clip takes in animationArray; max must stay last
-		/// because it sizes the array.
-		/// </summary>
 		none	= -1	// default
 		, look_01		// 見つめる01
 		, look_02		// 見つめる02
@@ -151,7 +149,6 @@ public class RareCharaSprite : SsSprite
 		// エリアタイプからレアキャラの情報を取得
 		switch ((AreaInfo.AreaIdType)areaInfo.Id) {
 		case AreaInfo.AreaIdType.top:			//残りもの
-			// The second argument is 1 on every path in this class.
 			this.rareCharaInfo = CatInfo.GetCatInfoById ( (int)RareId.akina, 1 );
 			break;
 		case AreaInfo.AreaIdType.shibuya:		//渋谷
@@ -193,7 +190,6 @@ public class RareCharaSprite : SsSprite
 	/// </summary>
 	private void RareCharaLoad ()
 	{
-		this.animationArray = null;
 		this.animationArray = new SsAnimation[(int)AnimationType.max];
 		for (int i = 0; i < this.animationArray.Length; i++) {
 			// For slot 0 this gives look_01, so the path becomes
