@@ -266,11 +266,11 @@ public class PlayerData : SaveData {
 	{
 		return gangAppearance[index];
 	}
-	public void SetGangAppearance(int index,Status statsu)
+	public void SetGangAppearance(int index,Status status)
 	{
-		if(gangAppearance[index] != statsu)
+		if(gangAppearance[index] != status)
 		{
-			gangAppearance[index] = statsu;
+			gangAppearance[index] = status;
 			isDirty = true;
 		}
 	}
@@ -280,11 +280,11 @@ public class PlayerData : SaveData {
 	{
 		return gangChallenge[index];
 	}
-	public void SetGangChallenge(int index,Status statsu)
+	public void SetGangChallenge(int index,Status status)
 	{
-		if(gangChallenge[index] != statsu)
+		if(gangChallenge[index] != status)
 		{
-			gangChallenge[index] = statsu;
+			gangChallenge[index] = status;
 			isDirty = true;
 		}
 	}
@@ -410,8 +410,7 @@ public class PlayerData : SaveData {
 	}
 	public void AddMoney(int param)
 	{
-		int addMoney = money;
-		money = addMoney + param;
+		money += param;
 	}
 
 	//ジャラシの残り本数（デフォルト0を外す）new
@@ -476,20 +475,20 @@ public class PlayerData : SaveData {
 	/// </summary>
 	public void IncGotChallenge(int areaNum, int param)
 	{ 
-		gotChallenge[(int)areaNum]++;
+		gotChallenge[areaNum]++;
 		isDirty = true;
 	}
 
 	public int GetGotChallenge(int areaNum)
 	{
-		return gotChallenge[(int)areaNum];
+		return gotChallenge[areaNum];
 	}
 	
 	public void SetGotChallenge(int areaNum, int param)
 	{ 
-		if(gotChallenge[(int)areaNum] != param) 
+		if(gotChallenge[areaNum] != param) 
 		{ 
-			gotChallenge[(int)areaNum] = param;
+			gotChallenge[areaNum] = param;
 			isDirty = true;
 		}
 	}
@@ -826,8 +825,7 @@ public class AppData
 				}
 				else
 				{
-					PlayerData.Status tempStatus = playerData.GetGotItem(cnt);
-						if (tempStatus == PlayerData.Status.got) 
+						if (playerData.GetGotItem(cnt) == PlayerData.Status.got) 
 						{
 							playerData.SetGotItem (cnt,PlayerData.Status.none);
 							playerData.SetGotJyarashi(cnt, 5);
@@ -841,16 +839,16 @@ public class AppData
 				PlayerData.Status[] tempLineStamp = new PlayerData.Status[LineStampInfo.MAX_NUM];
 				for(int cnt = 0; cnt < playerData.gotLineStamp.Length; cnt++)
 				{
-					List<LineStampInfo> LineStampInfos = LineStampInfo.GetLineStampInfoById((cnt+1));
-					for(int escape = 0 ; escape < LineStampInfos.Count; escape++)
+					List<LineStampInfo> stampInfos = LineStampInfo.GetLineStampInfoById((cnt+1));
+					for(int i = 0 ; i < stampInfos.Count; i++)
 					{
 						if(playerData.gotLineStamp[cnt] == PlayerData.Status.got)
 						{
-							tempLineStamp[(LineStampInfos[escape].SubId-1)  ] = PlayerData.Status.got;
+							tempLineStamp[(stampInfos[i].SubId-1)  ] = PlayerData.Status.got;
 						}
 						else
 						{
-							tempLineStamp[(LineStampInfos[escape].SubId-1)  ] = PlayerData.Status.none;
+							tempLineStamp[(stampInfos[i].SubId-1)  ] = PlayerData.Status.none;
 						}
 					}
 

@@ -16,8 +16,8 @@ public class Pull : MonoBehaviour
 	private const float FOXTAIL_MAXY = 192.0f;
 	private const float FOXTAIL_CHANGE_TIME = 1.0f;
 
-	private GameObject[]	playFont_FailuresObj	= new GameObject[2];
-	private SsSprite[]		playFont_Failures		= new SsSprite[2];
+	private GameObject[]	playFont_FailuresObj	= new GameObject[(int)FailuresType.Max];
+	private SsSprite[]		playFont_Failures		= new SsSprite[(int)FailuresType.Max];
 	private GameObject		m_PullButtonObj;
 	private bool			m_TapFlag;
 	private int				m_Cond;
@@ -74,7 +74,7 @@ public class Pull : MonoBehaviour
 			Pull pull = obj.GetComponent<Pull>();
 			pull.m_Hunting = hunting;
 			// Audio 0 is the pull sound and audio 1 the countdown tick, in component order.
-			pull.m_Audio = obj.GetComponent<Pull>().GetComponents<AudioSource>();
+			pull.m_Audio = pull.GetComponents<AudioSource>();
 
 			return obj;
 		}
@@ -84,7 +84,7 @@ public class Pull : MonoBehaviour
 
 	void Awake()
 	{
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < (int)FailuresType.Max; i++) {
 			playFont_FailuresObj[i] = transform.Find(string.Format("play_font{0:00}_1_ssa", i+1)).gameObject;
 
 			playFont_Failures[i]	= playFont_FailuresObj[i].GetComponent<SsSprite>();
@@ -346,7 +346,7 @@ public class Pull : MonoBehaviour
 		case 0x0400:
 			// Dividing delta by one 60 fps frame keeps the speed frame-rate independent. 2.5 per
 			// frame works out to 150 units per second.
-			m_Tail.m_CurrentPos.y -= LAST_MOVE_DOTPERFRAME * (AppData.GetInstance().time.delta/0.0166666675f);
+			m_Tail.m_CurrentPos.y -= LAST_MOVE_DOTPERFRAME * (AppData.GetInstance().time.delta/(1.0f / 60.0f));
 			Vector3 foxTailPos2 = m_Neko.GetCaughtFoxtailPos();
 			if (foxTailPos2.y <= FISHING_END_POS2)
 			{
@@ -667,9 +667,9 @@ public class Pull : MonoBehaviour
 			Vector3 nowPos				= m_TimerSpr[i].gameObject.transform.localPosition;
 			// Tens digit (i = 0) flies to money slot 1 and the units digit to slot 0. The target
 			// is made relative to the timer's parent position.
-			Vector3 tagPos				= m_Hunting.m_Money.GetPos(1-i) - m_TimerObj.transform.localPosition;
+			Vector3 targetPos				= m_Hunting.m_Money.GetPos(1-i) - m_TimerObj.transform.localPosition;
 			position.from				= nowPos;
-			position.to					= tagPos;
+			position.to					= targetPos;
 			position.enabled			= true;
 			position.Reset();
 			position.Play(true);
@@ -691,15 +691,15 @@ public class Pull : MonoBehaviour
 		}
 
 		//数字を消します.
-		int ii = 0;
-		while (ii < 2)
+		int digit = 0;
+		while (digit < 2)
 		{
-			TweenAlpha Alpha		= m_TimerSpr[ii].GetComponent<TweenAlpha>();
+			TweenAlpha Alpha		= m_TimerSpr[digit].GetComponent<TweenAlpha>();
 			Alpha.enabled			= true;
 			Alpha.Reset();
 			Alpha.Play(true);
 
-			++ii;
+			++digit;
 		}
 
 		//獲得金額の加算.

@@ -227,7 +227,7 @@ public class RareChara : MonoBehaviour
         shadow.gameObject.SetActive( isEnable );
         // Id 21 is the moon koala, which has no shadow, so the shadow enabled just above is turned
         // back off.
-        if(ssSprite.rareCharaInfo.Id == 21)
+        if(ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.tsukikoala)
         {
             shadow.gameObject.SetActive( false );
         }
@@ -235,7 +235,7 @@ public class RareChara : MonoBehaviour
         ssSprite.gameObject.SetActive( isEnable );
 
         // サブ立ち絵はレアキャラIDが月コアラの時だけ表示を有効にする
-        koala.gameObject.SetActive( isEnable && ssSprite.rareCharaInfo.Id == 21 );
+        koala.gameObject.SetActive( isEnable && ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.tsukikoala );
     }
 
     //--------------------------------------------------------------------------
@@ -266,7 +266,7 @@ public class RareChara : MonoBehaviour
         else if( state == State.wait     ) FuncWait( );      // 待機
 
         // 立ち絵の変わってる月コアラ以外は移動
-        if( ssSprite.rareCharaInfo.Id != 21 )
+        if( ssSprite.rareCharaInfo.Id != (int)RareCharaSprite.RareId.tsukikoala )
         {
             // 位置が変更されていたら反映
             ssSprite.transform.localPosition = position;
@@ -275,12 +275,12 @@ public class RareChara : MonoBehaviour
             // 14 at y 130, z 1000 the shadow lands at y 80, z 970.
             var pos = position;
             //少し下にずらす
-            if(ssSprite.rareCharaInfo.Id == 7)
+            if(ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina)
             {
                 pos.y -= 30;
                 pos.z -= 30;
             }
-            else if(ssSprite.rareCharaInfo.Id == 14)
+            else if(ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun)
             {
                 pos.y -= 50;
                 pos.z -= 30;
@@ -298,7 +298,7 @@ public class RareChara : MonoBehaviour
         case 0:
             // 歩行開始
             {
-                if( ssSprite.rareCharaInfo.Id == 7 )
+                if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina )
                 {
                     move.start = position;
                     move.end.y = move.start.y;
@@ -320,7 +320,7 @@ public class RareChara : MonoBehaviour
                     move.start.z = 1050;
                     move.end.z = 1050;
                 }
-                else if( ssSprite.rareCharaInfo.Id == 14 )
+                else if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun )
                 {
                     move.start = position;
                     move.end.y = move.start.y;
@@ -342,7 +342,7 @@ public class RareChara : MonoBehaviour
                     move.end.z = 1000;
                     
                 }
-                else if( ssSprite.rareCharaInfo.Id != 21 )
+                else if( ssSprite.rareCharaInfo.Id != (int)RareCharaSprite.RareId.tsukikoala )
                 {
                     move.start = position;
                     move.end.x = -400;
@@ -350,7 +350,7 @@ public class RareChara : MonoBehaviour
                     move.Start( SPEED_SLOW_WALK );
                     // Id 28 keeps the far depth of its start position; all other walkers here are
                     // drawn at depth 1050.
-                    if( ssSprite.rareCharaInfo.Id == 28 )
+                    if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.karaspy )
                     {
                         move.start.z= -1000;
                         move.end.z = -1000;
@@ -376,7 +376,7 @@ public class RareChara : MonoBehaviour
                 //立ち絵が変わる場合は以下の処理が必要ない
                 if( !move.isBusy )
                 {
-                    if( ssSprite.rareCharaInfo.Id == 7 || ssSprite.rareCharaInfo.Id == 14 )
+                    if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina || ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun )
                     {
                         // A negative end x means this was the exit leg, so the visit ends;
                         // otherwise it reached the centre and idles.
@@ -396,7 +396,7 @@ public class RareChara : MonoBehaviour
                 }
 
                 //立ち絵が変わらないレアキャラは、xが280になったらデータに加算する
-                if( !isInserted && ssSprite.rareCharaInfo.Id != 21 && position.x < 280 )
+                if( !isInserted && ssSprite.rareCharaInfo.Id != (int)RareCharaSprite.RareId.tsukikoala && position.x < 280 )
                 {
                     CatData.SaveCatData( ssSprite.rareCharaInfo.Id, 1, CatData.Status.caught );
                     isInserted = true;
@@ -417,13 +417,13 @@ public class RareChara : MonoBehaviour
         case 0:
             // アイドル
             {
-                if( ssSprite.rareCharaInfo.Id == 7 )
+                if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina )
                 {
                     // Play count 1 so IsAnimationFinished can become true and advance to the next
                     // step.
                     ssSprite.SetAnime( RareCharaSprite.AnimationType.look_01, 1 );
                 }
-                else if( ssSprite.rareCharaInfo.Id == 14 )
+                else if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun )
                 {
                     ssSprite.SetAnime( RareCharaSprite.AnimationType.rest_01, 1 );
                 }
@@ -436,11 +436,11 @@ public class RareChara : MonoBehaviour
                 // whatever the sprite was already playing.
                 if( ssSprite.IsAnimationFinished( ) )
                 {
-                    if( ssSprite.rareCharaInfo.Id == 7 )
+                    if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina )
                     {
                         ssSprite.SetAnime( RareCharaSprite.AnimationType.look_02, 1 );
                     }
-                    else if( ssSprite.rareCharaInfo.Id == 14 )
+                    else if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun )
                     {
                         ssSprite.SetAnime( RareCharaSprite.AnimationType.rest_02, 1 );
                     }
@@ -452,11 +452,11 @@ public class RareChara : MonoBehaviour
             {
                 if( ssSprite.IsAnimationFinished( ) )
                 {
-                    if( ssSprite.rareCharaInfo.Id == 7 )
+                    if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.akina )
                     {
                         ssSprite.SetAnime( RareCharaSprite.AnimationType.look_03, 1 );
                     }
-                    else if( ssSprite.rareCharaInfo.Id == 14 )
+                    else if( ssSprite.rareCharaInfo.Id == (int)RareCharaSprite.RareId.moaikun )
                     {
                         ssSprite.SetAnime( RareCharaSprite.AnimationType.rest_03, 1 );
                     }
@@ -559,29 +559,28 @@ public class RareChara : MonoBehaviour
         koala.ResetRareCharaById( id );
 
         // 月コラ以外の待ちアニメーション
-        if( id != 21 )
+        if( id != (int)RareCharaSprite.RareId.tsukikoala )
         {
             ssSprite.SetAnime( RareCharaSprite.AnimationType.wait, 0 );
 
             // レアキャラごとに調整
-            if( id == 28 ) // からすぴー
+            if( id == (int)RareCharaSprite.RareId.karaspy ) // からすぴー
             {
                 shadow.gameObject.SetActive(false);
                 // These positions and scales replace whatever the walk or circus last set, because
                 // this view does not use position.
                 ssSprite.transform.localPosition = new Vector3(0f,70f,-15f);
                 ssSprite.transform.localScale    = new Vector3(0.8f,0.8f,1f);
-            }else if(id == 7)//アキナ様
+            }else if(id == (int)RareCharaSprite.RareId.akina)//アキナ様
             {
                 shadow.gameObject.SetActive(true);
-                var shadowPos = new Vector3(0f,-60f,-15f);
-                shadow.transform.localPosition = shadowPos;
+                shadow.transform.localPosition = new Vector3(0f,-60f,-15f);
                 shadow.transform.localScale    = new Vector3(1f,1f,1f);
                 ssSprite.transform.localPosition = new Vector3(0f,-10f,-15f);
                 ssSprite.transform.localScale    = new Vector3(0.8f,0.8f,1f);
             }else {
                 // Id 35 is shown without a shadow.
-                if( id == 35) // 玉玉くん
+                if( id == (int)RareCharaSprite.RareId.tamatamakun) // 玉玉くん
                 {
                     shadow.gameObject.SetActive(false);
                 }
