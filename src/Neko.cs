@@ -92,7 +92,7 @@ public class Neko: MonoBehaviour
 	
 	public Move move;
 	public ApproachMove approachMove;
-	public JumpMove m_fJumpMove;
+	public JumpMove m_JumpMove;
 	 
 	private Hunting.LineType lineType;
 
@@ -154,8 +154,8 @@ public class Neko: MonoBehaviour
 	public bool m_IsCatchStart;
 	private int m_JyareCount;
 	private float m_ReactionTime;
-	private float m_IsAreaTime;
-	private float m_ShakePowerAbe;
+	private float m_OutOfAreaGraceTime;
+	private float m_ShakePowerSum;
 	private int m_ShakeCountTotal;
 	private float m_AnimeChangeWait;
 	private float m_PlayInterval;
@@ -383,7 +383,7 @@ public class Neko: MonoBehaviour
 			//じゃらし反応のクールタイム
 			if (m_PlayInterval <= 0)
 			{
-				JyarashiPreference.Preference tempJyara = Info.GetJyarashiPreference((ItemInfo.ItemIdType)hunting.foxtail.id);
+				JyarashiPreference.Preference preference = Info.GetJyarashiPreference((ItemInfo.ItemIdType)hunting.foxtail.id);
 				if (hunting.foxtail.state == Foxtail.State.shake)
 				{
 					if (state == StateType.idle || state == StateType.threat || state == StateType.playful)
@@ -396,9 +396,9 @@ public class Neko: MonoBehaviour
 								// preference also shows the playful bubble. If the animal is idle
 								// and the preference is zero or lower, it only shows a silence
 								// bubble.
-								if (tempJyara > 0)
+								if (preference > 0)
 								{
-									if (tempJyara == JyarashiPreference.Preference.e_VeryLike)
+									if (preference == JyarashiPreference.Preference.e_VeryLike)
 									{
 										reaction.SetAnime (Reaction.ReactionType.playful,1, ssSprite.GetFlip ());
 									} 
@@ -633,7 +633,7 @@ public class Neko: MonoBehaviour
 			isBusy = true;
 			
 			//時間を決めます
-			Vector2 tempPos = (Vector2)(end - start);
+			Vector2 tempPos = end - start;
 			float distance = Mathf.Sqrt(tempPos.x * tempPos.x + tempPos.y * tempPos.y);
 			
 			// Approach time assumes a speed of 240 units per second over the 2D distance. For
@@ -725,7 +725,6 @@ public class Neko: MonoBehaviour
 		{
 			if ( isBusy )
 			{
-				float calcRot = 0.0f;
 				float elapsedPos = 0.0f;		// 座標計算の割合
 				
 				elapsed += deltaTime;
@@ -956,7 +955,7 @@ public class Neko: MonoBehaviour
 				{
 					if (minusFlag || UnityEngine.Random.Range(0, 2) == 0)
 					{
-						move.end.y = MOVE_Y[UnityEngine.Random.Range(0, 3)];
+						move.end.y = MOVE_Y[UnityEngine.Random.Range(0, MOVE_POINT_NUM_Y)];
 					}
 				}
 				else
@@ -1125,19 +1124,19 @@ public class Neko: MonoBehaviour
 		//範囲外の時の猶予時間
 		if (isHitHead)
 		{
-			m_IsAreaTime = Info.GetIsAreaTime();
+			m_OutOfAreaGraceTime = Info.GetIsAreaTime();
 		}
 		else
 		{
-			m_IsAreaTime -= deltaTime;
-			if (m_IsAreaTime > 0)
+			m_OutOfAreaGraceTime -= deltaTime;
+			if (m_OutOfAreaGraceTime > 0)
 			{
 				isHitHead = true;
 				length = 9999.0f;
 			}
 			else
 			{
-				m_IsAreaTime = 0;
+				m_OutOfAreaGraceTime = 0;
 			}
 		}
 		
@@ -1146,9 +1145,9 @@ public class Neko: MonoBehaviour
  			case 0:	//じゃらしに気付く
 				m_FoxtailFirstPlay = true;
 				m_JyareCount = 0;
-				if (nekoAudio[0] != null)
+				if (nekoAudio[(int)Audio.notice] != null)
 				{
-					nekoAudio[0].Play();
+					nekoAudio[(int)Audio.notice].Play();
 				}
 				ssSprite.SetAnime(CatSprite.AnimationType.notice_01, 1);
 				action = ActionType.notice;
@@ -1175,7 +1174,7 @@ public class Neko: MonoBehaviour
 				}
 				else
 				{
-					m_Cond = 39321;
+					m_Cond = 0x9999;
 				}
 				break;
 
@@ -1205,7 +1204,7 @@ public class Neko: MonoBehaviour
 					m_ReactionTime = 0.0f;
 				}
 				
-				m_ShakePowerAbe = 0.0f;
+				m_ShakePowerSum = 0.0f;
 				m_ShakeCountTotal = 0;
 				m_AnimeChangeWait = 0;
 				m_Cond = 1040;
@@ -1213,11 +1212,11 @@ public class Neko: MonoBehaviour
 			
 			case 1029: //反応時間と揺れの集計を初期化します
 				m_ReactionTime = Info.GetReactionTime();
-				m_ShakePowerAbe = 0.0f;
+				m_ShakePowerSum = 0.0f;
 				m_ShakeCountTotal = 0;
 				// The animation change wait is given in frames at 60 fps. For example, a value of
 				// 30 gives 0.5 seconds.
-				m_AnimeChangeWait = 0.016666668f * Info.GetAnimeChangeWait();
+				m_AnimeChangeWait = (1.0f / 60.0f) * Info.GetAnimeChangeWait();
 				m_Cond = 1040;
 			break;
 			
@@ -1238,11 +1237,11 @@ public class Neko: MonoBehaviour
                             if (ssSprite.GetAnime() != CatSprite.AnimationType.watch_2_01)
                                 ssSprite.SetAnime(CatSprite.AnimationType.watch_2_01, 0);
                         }
-                        m_AnimeChangeWait = 0.016666668f * Info.GetAnimeChangeWait();
+                        m_AnimeChangeWait = (1.0f / 60.0f) * Info.GetAnimeChangeWait();
 					}
 
 					//平均パワー情報を取得
-					m_ShakePowerAbe += hunting.foxtail.GetShakePower();
+					m_ShakePowerSum += hunting.foxtail.GetShakePower();
 					m_ShakeCountTotal++;
 
 					//反応時間が経過したら次の行動を決めます
@@ -1252,12 +1251,12 @@ public class Neko: MonoBehaviour
                         // The average is the sum of per-frame shake powers over the frames
                         // counted. The counter is at least 1 here, because the branch increments
                         // it first.
-                        float averagePower = m_ShakePowerAbe / m_ShakeCountTotal;
+                        float averagePower = m_ShakePowerSum / m_ShakeCountTotal;
                         if (m_FoxtailFirstPlay == false && averagePower <= Info.GetFoxtailShakePower())
                         {
 							AppDebug.Log ("じゃらしがゆれていない");
                             //遊ばなかった
-                            m_Cond = 39321;
+                            m_Cond = 0x9999;
                             break;
                         }
 						AppDebug.Log ("じゃらし平均揺れ:" + (averagePower));
@@ -1287,7 +1286,7 @@ public class Neko: MonoBehaviour
 					AppDebug.Log ("範囲外に出た");
 
 					// 遊んでいない
-					m_Cond = 39321;
+					m_Cond = 0x9999;
 				}
 				m_FoxtailFirstPlay = false;
 				break;
@@ -1323,13 +1322,13 @@ public class Neko: MonoBehaviour
 
 				ssSprite.SetFlip( ChkFoxTailFlip() );
 
-				m_fJumpMove.start = m_Pos;
+				m_JumpMove.start = m_Pos;
 				// The jump targets the wand tip minus the head offset, but is cut to
 				// CollisionRadius from the current position. For example, a radius of 100 with the
 				// tip 250 away lands 100 along that line.
-				m_fJumpMove.end   = GetDestJumpedCorrect (m_Pos, CollisionRadius);
+				m_JumpMove.end   = GetDestJumpedCorrect (m_Pos, CollisionRadius);
 
-				m_fJumpMove.Start(0.25f);
+				m_JumpMove.Start(0.25f);
 				ssSprite.SetAnime(CatSprite.AnimationType.catch_01,0);
 				m_Cond = 1552;
 				break;
@@ -1346,14 +1345,14 @@ public class Neko: MonoBehaviour
 				else
 				{
 					//ジャンプ中の座標を更新します
-					m_Pos = m_fJumpMove.Update(deltaTime, ref m_JumpHeight, ref m_ShadowScale);
-					if (m_fJumpMove.isBusy == false)
+					m_Pos = m_JumpMove.Update(deltaTime, ref m_JumpHeight, ref m_ShadowScale);
+					if (m_JumpMove.isBusy == false)
 					{
 						m_IsCatchStart = false;
 						m_JyareCount = 0;
 
 						// 目標座標が画面の下にあったら
-						if (m_fJumpMove.end.y <= NEKO_FISHING_MAX_Y) {
+						if (m_JumpMove.end.y <= NEKO_FISHING_MAX_Y) {
 							SetState(Neko.StateType.walk);
 						}
 						else
@@ -1379,8 +1378,8 @@ public class Neko: MonoBehaviour
 				SetState(Neko.StateType.leave);
 				break;
 			
-			case 39321:
-				if(nekoAudio[0] != null && nekoAudio[0].isPlaying)
+			case 0x9999:
+				if(nekoAudio[(int)Audio.notice] != null && nekoAudio[(int)Audio.notice].isPlaying)
 					break;
 				//終了時は待機状態に戻すようにしておきます
 				m_PlayInterval = Info.GetPlayFoxtailInterval();
@@ -1401,7 +1400,7 @@ public class Neko: MonoBehaviour
 			//先にどれを選択するかを決めます
 			case 0:
 				int random = UnityEngine.Random.Range (0, 2);
-				m_Flip = (ssSprite.GetFlip () != CatSprite.FlipType.LOOK_LEFT) ? true : false;
+				m_Flip = ssSprite.GetFlip () != CatSprite.FlipType.LOOK_LEFT;
 				
 				if (random <= 0)
 				{
@@ -1474,9 +1473,9 @@ public class Neko: MonoBehaviour
 			//じゃらしを掴んだＳＥを再生しておきます
 			case 0:
 			{
-				if (nekoAudio[2] != null)
+				if (nekoAudio[(int)Audio.catch_] != null)
 				{
-					nekoAudio[2].Play();
+					nekoAudio[(int)Audio.catch_].Play();
 				}
 				
 				//じゃらしに吸い込まれる
@@ -1550,9 +1549,9 @@ public class Neko: MonoBehaviour
 			//しばらくじゃらしを掴んだ演出を挿入で
 			case 0:
 			{
-				if (nekoAudio[3] != null)
+				if (nekoAudio[(int)Audio.fail] != null)
 				{
-					nekoAudio[3].Play();
+					nekoAudio[(int)Audio.fail].Play();
 				}	
 				
 				action = ActionType.roll;
@@ -1571,9 +1570,9 @@ public class Neko: MonoBehaviour
 	//じゃらし取得失敗時の演出
 	private void FuncFailed()
 	{
-		if (nekoAudio[3] != null)
+		if (nekoAudio[(int)Audio.fail] != null)
 		{
-			nekoAudio[3].Play();
+			nekoAudio[(int)Audio.fail].Play();
 		}
 		if(AppData.GetInstance().playerData.tutorial == 1)
 		{
@@ -1726,10 +1725,10 @@ public class Neko: MonoBehaviour
 							
 							if (state == Neko.StateType.playful)
 							{
-								if (nekoAudio[6] != null)
+								if (nekoAudio[(int)Audio.playful] != null)
 								{
-									nekoAudio[6].loop = true;
-									nekoAudio[6].Play();
+									nekoAudio[(int)Audio.playful].loop = true;
+									nekoAudio[(int)Audio.playful].Play();
 								}
 
 								m_FriskAnimeMode = false;
@@ -1745,10 +1744,10 @@ public class Neko: MonoBehaviour
 							}
 							else
 							{
-								if(nekoAudio[4] != null)
+								if(nekoAudio[(int)Audio.threat] != null)
 								{
-									nekoAudio[4].loop = true; 
-									nekoAudio[4].Play();
+									nekoAudio[(int)Audio.threat].loop = true; 
+									nekoAudio[(int)Audio.threat].Play();
 								}
 
 								reaction.SetAnime(Reaction.ReactionType.threat, 0, ssSprite.GetFlip());
@@ -1846,10 +1845,10 @@ public class Neko: MonoBehaviour
 							{
 								reaction.SetAnime(Reaction.ReactionType.threat, 0, ssSprite.GetFlip());
 								
-								if(nekoAudio[4] != null)
+								if(nekoAudio[(int)Audio.threat] != null)
 								{
-									nekoAudio[4].loop = true; 
-									nekoAudio[4].Play();
+									nekoAudio[(int)Audio.threat].loop = true; 
+									nekoAudio[(int)Audio.threat].Play();
 								}
 
 								ssSprite.SetAnime(CatSprite.AnimationType.threat_01, 0);
@@ -1887,28 +1886,28 @@ public class Neko: MonoBehaviour
 		if (this.action == ActionType.foxtail || this.action == ActionType.threat || this.action == ActionType.playful)
 			return false;
 		
-		List<int> loveCats = new List<int> ();
+		List<int> partnerCats = new List<int> ();
 		float areaSize = 0;
 		
 		//猫確認判定幅を取得
 		if (state == StateType.playful)
 		{
 			//隣り合わせに判定
-			Info.GetLoveCats(loveCats);
+			Info.GetLoveCats(partnerCats);
 			areaSize = Info.LoveCatLength;
 		}
 		else if (state == StateType.threat)
 		{
 			//もうちょっとだけ離れた距離に判定
-			Info.GetHateCats(loveCats);
+			Info.GetHateCats(partnerCats);
 			areaSize = Info.HateCatLength;
 		}
 
-		if (loveCats.Count == 0)	// ねこがいなければ実行しない
+		if (partnerCats.Count == 0)	// ねこがいなければ実行しない
 			return false;
 		
 		//ここから探索
-		for (int loveCat = 0 ; loveCat < loveCats.Count ; loveCat++) {
+		for (int c = 0 ; c < partnerCats.Count ; c++) {
 			
 			for (int i = 0; i < Hunting.MAX_NEKO; i++)
 			{
@@ -1923,7 +1922,7 @@ public class Neko: MonoBehaviour
 					continue;
 
 				//IDが違う場合も次
-				if (neko.Info.Id != loveCats[loveCat])
+				if (neko.Info.Id != partnerCats[c])
 					continue;
 				
 				// 条件違うねこは除くよ
@@ -2052,20 +2051,17 @@ public class Neko: MonoBehaviour
 		}
  
 		//残りの候補からひとつ選ばせます
-		float moveY = 0.0f;
 		if(move.isRoundTrip)
 		{
 			// Random.Range with Count as the upper bound assumes at least one column and one row
 			// are still free. Removed values are matched by value, so duplicates are removed once.
 			move.flap.x = MOVE_MIN_X + templistX[UnityEngine.Random.Range(0, templistX.Count)] * 64;
 			move.flap.y = MOVE_MAX_Y - templistY[UnityEngine.Random.Range(0, templistY.Count)] * 100;
-			moveY = move.flap.y;
 		}
 		else
 		{
 			move.end.x = MOVE_MIN_X + templistX[UnityEngine.Random.Range(0, templistX.Count)] * 64;
 			move.end.y = MOVE_MAX_Y - templistY[UnityEngine.Random.Range(0, templistY.Count)] * 100;
-			moveY = move.end.y;
 		}
 
 		//移動先が決まったので上段か中段か下段かを切り替えます
@@ -2099,7 +2095,7 @@ public class Neko: MonoBehaviour
 		
 		this.move.isBusy			= false;
 		this.approachMove.isBusy	= false;
-		this.m_fJumpMove.isBusy		= false;
+		this.m_JumpMove.isBusy		= false;
 
 		this.m_IsCatchStart			= false;
 		
@@ -2143,13 +2139,13 @@ public class Neko: MonoBehaviour
 			this.reaction.gameObject.SetActive(false);
 			this.m_PartnerNeko.reaction.gameObject.SetActive(false);
 			
-			if (m_PartnerNeko.nekoAudio[6] != null)
+			if (m_PartnerNeko.nekoAudio[(int)Audio.playful] != null)
 			{
-				m_PartnerNeko.nekoAudio[6].Stop();
+				m_PartnerNeko.nekoAudio[(int)Audio.playful].Stop();
 			}
-			if (m_PartnerNeko.nekoAudio[4] != null)
+			if (m_PartnerNeko.nekoAudio[(int)Audio.threat] != null)
 			{
-				m_PartnerNeko.nekoAudio[4].Stop();
+				m_PartnerNeko.nekoAudio[(int)Audio.threat].Stop();
 			}
 			
 			ssSprite.HitId = -1;
@@ -2190,9 +2186,9 @@ public class Neko: MonoBehaviour
 					{
 						m_TapTimeWork = 1.0f;
 						ssSprite.SetAnime(CatSprite.AnimationType.threat_01, 1);
-						if (nekoAudio[4] != null)
+						if (nekoAudio[(int)Audio.threat] != null)
 						{
-							nekoAudio[4].Play();
+							nekoAudio[(int)Audio.threat].Play();
 						}
 					}
 					else
@@ -2233,9 +2229,9 @@ public class Neko: MonoBehaviour
 					    ssSprite.AnimeCategory == CatSprite.AnimationCategory.washface) {
 						m_TapTimeWork = 0.5f;
 						ssSprite.SetAnime(CatSprite.AnimationType.notice_01, 1);
-						if (nekoAudio[3] != null)
+						if (nekoAudio[(int)Audio.fail] != null)
 						{
-							nekoAudio[3].Play();
+							nekoAudio[(int)Audio.fail].Play();
 						}
 						m_Cond = 256;
                     }
@@ -2247,9 +2243,9 @@ public class Neko: MonoBehaviour
 					         ssSprite.AnimeCategory == CatSprite.AnimationCategory.run) {
 						m_TapTimeWork = 0.1f;
 						ssSprite.SetAnime(CatSprite.AnimationType.roll_01, 1);
-						if (nekoAudio[3] != null)
+						if (nekoAudio[(int)Audio.fail] != null)
 						{
-							nekoAudio[3].Play();
+							nekoAudio[(int)Audio.fail].Play();
 						}
 						m_Cond = 512;
                     }
@@ -2314,24 +2310,24 @@ public class Neko: MonoBehaviour
 		{
 			if (state == Neko.StateType.playful)
 			{
-				if (m_PartnerNeko.nekoAudio[6] != null)
+				if (m_PartnerNeko.nekoAudio[(int)Audio.playful] != null)
 				{
-					m_PartnerNeko.nekoAudio[6].Stop();
+					m_PartnerNeko.nekoAudio[(int)Audio.playful].Stop();
 				}
-				if (nekoAudio[6] != null)
+				if (nekoAudio[(int)Audio.playful] != null)
 				{
-					nekoAudio[6].Stop();
+					nekoAudio[(int)Audio.playful].Stop();
 				}
 			}
 			else if (state == Neko.StateType.threat)
 			{
-				if (m_PartnerNeko.nekoAudio[4] != null)
+				if (m_PartnerNeko.nekoAudio[(int)Audio.threat] != null)
 				{
-					m_PartnerNeko.nekoAudio[4].Stop();
+					m_PartnerNeko.nekoAudio[(int)Audio.threat].Stop();
 				}
-				if (nekoAudio[4] != null)
+				if (nekoAudio[(int)Audio.threat] != null)
 				{
-					nekoAudio[4].Stop();
+					nekoAudio[(int)Audio.threat].Stop();
 				}
 			}
 			
@@ -2415,8 +2411,6 @@ public class Neko: MonoBehaviour
 	
 	public float ChkFoxTailLength()
 	{
-		bool hit = false;
-		
 		Vector3 foxposition = hunting.foxtail.GetShakeFoxTailPos();
 		Vector3 checkpos = foxposition - m_Pos;
 		float length = Mathf.Sqrt(checkpos.x * checkpos.x + checkpos.y * checkpos.y);
@@ -2426,8 +2420,6 @@ public class Neko: MonoBehaviour
 	
 	public float ChkReg2FoxTailLength()
 	{
-		bool hit = false;
-		
 		Vector3 foxposition = hunting.foxtail.GetShakeFoxTailPos();
 		Vector3 pos = m_Pos;
 		pos += Info.GetRegTopPos(ssSprite.GetFlip());
@@ -2683,8 +2675,7 @@ public class Neko: MonoBehaviour
 					
 					//威嚇スタート
 					ssSprite.SetAnime (CatSprite.AnimationType.threat_01, 1);
-					// This is the one place where slot 4 is used without a null check.
-					nekoAudio [4].Play ();
+					nekoAudio [(int)Audio.threat].Play ();
 					
 					m_Cond = 64;
 				}
@@ -2732,7 +2723,7 @@ public class Neko: MonoBehaviour
 			m_SeFadeTim    += AppData.GetInstance().time.delta;
 			// Volume falls linearly to 0 over the fade manager's fade time. m_SeFadeTim is never
 			// reset, so a second fade starts from the time already used.
-			param = 1.0f - (float)(m_SeFadeTim / FadeManager.GetInstance ().GetFadeTime ());
+			param = 1.0f - m_SeFadeTim / FadeManager.GetInstance ().GetFadeTime ();
 			if (param < 0) {
 				param = 0;
 			}
