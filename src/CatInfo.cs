@@ -31,9 +31,6 @@ public class CatInfo
 		saru,			//	威嚇する猫として「さる」　がいる
 	}
 
-	/// <summary>
-	/// These tables are not read anywhere in this class.
-	/// </summary>
 	private static int[] MACHIDA_DEC_CATID = { 1, 3 }; 		// 町田うけのはんぞう・足軽  TIPS: 1体のみで出現してほしいなら、間違って2つとも選ばれないように対策が必要
 	private static int[] SHIBUYA_DEC_CATID = { 10, 11 }; 	// 渋谷のコギャル・チャラ男 TIPS: 性別が違うのに、カットインしかえられない
 	private static int[] TAMAGAWA_DEC_CATID = { 30, 32 };	// 多摩川の虚無僧・跪 TIPS: 1体のみで出現してほしいなら、間違って2つとも選ばれないように対策が必要
@@ -156,7 +153,7 @@ public class CatInfo
 		List<int> retCatIds = new List<int>();
 		// Candidates are built for the area and period first, then cats already on screen are
 		// removed, so the pick below never duplicates a current cat.
-		TrufInfo.MakeRandomRable(ref retCatIds, (AreaInfo.AreaIdType)areaId, period);
+		TrufInfo.MakeRandomTable(ref retCatIds, (AreaInfo.AreaIdType)areaId, period);
 
 		for (int i = 0; i < currentCats.Count; i++)
 		{
@@ -196,7 +193,7 @@ public class CatInfo
 	{
         List<CatInfo> catInfos = AppData.GetInstance().CatInfos;
         // Id alone is not unique; a row is identified by the Id and SubId pair.
-        CatInfo retCatInfo = (CatInfo)catInfos.Find(
+        CatInfo retCatInfo = catInfos.Find(
 			delegate(CatInfo tmp)
 			{ return tmp.Id == id && tmp.SubId == subId; });
 		return retCatInfo;
@@ -262,7 +259,7 @@ public class CatInfo
 	public static List<CatInfo> GetCatInfosByAreaId(int areaId)
 	{
 		List<CatInfo> catInfos = AppData.GetInstance().CatInfos;
-		List<CatInfo> retCatInfo = (List<CatInfo>)catInfos.FindAll(
+		List<CatInfo> retCatInfo = catInfos.FindAll(
 				delegate(CatInfo tmp)
 				{ return tmp.AreaId == areaId; });
 
@@ -275,7 +272,7 @@ public class CatInfo
 	public static List<CatInfo> GetAllRareCatInfo()
 	{
 		List<CatInfo> catInfos = AppData.GetInstance().CatInfos;
-		List<CatInfo> retCatInfo = (List<CatInfo>)catInfos.FindAll(
+		List<CatInfo> retCatInfo = catInfos.FindAll(
 				delegate(CatInfo tmp)
 				{ return tmp.IsRare; });
 
@@ -288,7 +285,7 @@ public class CatInfo
 	public static List<CatInfo> GetAllGangInfo()
 	{
 		List<CatInfo> catInfos = AppData.GetInstance().CatInfos;
-		List<CatInfo> retCatInfo = (List<CatInfo>)catInfos.FindAll(
+		List<CatInfo> retCatInfo = catInfos.FindAll(
 				delegate(CatInfo tmp)
 				{ return tmp.IsGang; });
 
@@ -302,7 +299,7 @@ public class CatInfo
 	{
 		List<CatInfo> catInfos = AppData.GetInstance().CatInfos;
 		// Returns only the first gang cat of the area, or null if there is none.
-		CatInfo retCatInfo = (CatInfo)catInfos.Find(
+		CatInfo retCatInfo = catInfos.Find(
 				delegate(CatInfo tmp)
 				{ return tmp.AreaId == areaId && tmp.IsGang; });
 

@@ -72,14 +72,6 @@ public class Details : MonoBehaviour {
     // Shader used by Silhouette to draw an unknown cat as a flat black shape.
     secret = Shader.Find("GUI/Text Shader");
 
-    var accessoryList = new[] { CatSprite.AccessoryType.ac_egg,
-                                CatSprite.AccessoryType.ac_hat,
-                                CatSprite.AccessoryType.ac_nekutai,
-                                CatSprite.AccessoryType.none,
-                                CatSprite.AccessoryType.ac_ribon,
-                                CatSprite.AccessoryType.ac_megane
-    };
-    GameObject newInfo = transform.Find("News").gameObject;
 
     //メモ書きの背景をいじるところ
     foreach (var noteBook in noteBooks) {
@@ -212,9 +204,9 @@ public class Details : MonoBehaviour {
     neko.ssSprite.gameObject.SetActive(true);
     // The NEW tweens replay only for a newly caught variant.
     if (animeFlag == true) {
-      foreach (var anime in tweenArray) {
-        anime.Reset();
-        anime.Play(true);
+      foreach (var tween in tweenArray) {
+        tween.Reset();
+        tween.Play(true);
       }
     }
     // Sharing and the balloon are allowed only for variants that were caught (caught or _checked).
@@ -281,7 +273,7 @@ public class Details : MonoBehaviour {
     // status is applied.
     neko.ssSprite.gameObject.SetActive(false);
     neko.ssSprite.ResetCat(this.catInfo.Id, this.catInfo.SubId, CatSprite.AnimationType.none, CatSprite.FlipType.LOOK_MAX);
-    bool flag = false;
+    bool animeFlag = false;
     bool activeFlag = true;
     bool isPlayedAnimeFlag = false;
     if (catData == null) {
@@ -302,7 +294,7 @@ public class Details : MonoBehaviour {
         case CatData.Status.caught:
           ObjNew.SetActive(true);
           attention.gameObject.SetActive(false);
-          flag = true;
+          animeFlag = true;
           isPlayedAnimeFlag = true;
           break;
         case CatData.Status._checked:
@@ -335,10 +327,10 @@ public class Details : MonoBehaviour {
       }
     }
     neko.ssSprite.gameObject.SetActive(true);
-    if (flag == true) {
-      foreach (var anime in tweenArray) {
-        anime.Reset();
-        anime.Play(true);
+    if (animeFlag == true) {
+      foreach (var tween in tweenArray) {
+        tween.Reset();
+        tween.Play(true);
       }
     }
     if (isPlayedAnimeFlag == true) {
@@ -390,14 +382,13 @@ public class Details : MonoBehaviour {
     fileName = Settings.SCREEN_SHOT_FILE;
 
     if (obj.name == "Line") {
-      // A contribution value of 0 means not yet rewarded.
-      if ((int)appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == 0) {
+      if (appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == PlayerData.Status.none) {
         appData.playerData.AddMoney(50);
         appData.playerData.SetContribution((int)OpenUrl.Contribution.LINE, PlayerData.Status.got);
       }
       OpenUrl.OpenLineURL(message, fileName);
     } else {
-      if ((int)appData.playerData.GetContribution((int)OpenUrl.Contribution.Twitter) == 0) {
+      if (appData.playerData.GetContribution((int)OpenUrl.Contribution.Twitter) == PlayerData.Status.none) {
         appData.playerData.AddMoney(50);
         appData.playerData.SetContribution((int)OpenUrl.Contribution.Twitter, PlayerData.Status.got);
       }

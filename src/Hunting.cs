@@ -169,8 +169,7 @@ public class Hunting : MonoBehaviour
 					}
 				}
 				
-				// The first argument is the inverse of enterFlag.
-				nekoArray[i].ResetForHunting((enterFlag ? false : true), cats, -1, id, subId, pos);
+				nekoArray[i].ResetForHunting(!enterFlag, cats, -1, id, subId, pos);
 				cats.Add(nekoArray[i].Info);
 			}
 		}
@@ -200,7 +199,7 @@ public class Hunting : MonoBehaviour
 						subId = gangCat.SubId;
 					}
 				}
-				nekoArray[i].ResetForHunting((enterFlag ? false : true), cats, -1, id, subId, pos);
+				nekoArray[i].ResetForHunting(!enterFlag, cats, -1, id, subId, pos);
 				cats.Add(nekoArray[i].Info);
 			}
 		}
@@ -253,7 +252,7 @@ public class Hunting : MonoBehaviour
 		}
 
 		// Keeps the completion stamp granted for players who completed before it was recorded.
-		if(appData.playerData.Complete == 1 && (int)appData.playerData.GetGotLineStamp(LineStampInfo.COMPLETE_ID) == 0)
+		if(appData.playerData.Complete == 1 && appData.playerData.GetGotLineStamp(LineStampInfo.COMPLETE_ID) == PlayerData.Status.none)
 		{
 			appData.playerData.SetGotLineStamp(LineStampInfo.COMPLETE_ID, PlayerData.Status.got);
 		}
@@ -262,10 +261,10 @@ public class Hunting : MonoBehaviour
 			{
 			appData.playerData.Complete = 1;
 			appData.playerData.SetGotLineStamp(LineStampInfo.COMPLETE_ID, PlayerData.Status.got);
-			GameObject complete = Complete.Load(this.gameObject, new Vector3(0f,0f,-1500f));
-			Complete completeObj = complete.GetComponent<Complete>();
+			GameObject completeObj = Complete.Load(this.gameObject, new Vector3(0f,0f,-1500f));
+			Complete completePanel = completeObj.GetComponent<Complete>();
 
-			while(completeObj != null)
+			while(completePanel != null)
 			{
 				yield return null;
 			}

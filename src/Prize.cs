@@ -39,13 +39,13 @@ public class Prize : MonoBehaviour
 
 	public static GameObject Load( int areaId )
 	{
-		GameObject prefab = AppMain.CorrectInstance( "Prefabs/Prize" );
-		Prize	prize	= prefab.GetComponent< Prize >();
+		GameObject obj = AppMain.CorrectInstance( "Prefabs/Prize" );
+		Prize	prize	= obj.GetComponent< Prize >();
 
 		prize.appData	= AppData.GetInstance();
 		prize.areaInfo	= AreaInfo.GetAreaInfoById( areaId );
 
-		return prefab;
+		return obj;
 	}
 
 	void Awake()
@@ -69,7 +69,7 @@ public class Prize : MonoBehaviour
 	{
 		if( appData.playerData.tutorial == 0 )
 		{
-			tutorial = Tutorial.Load( gameObject.transform.gameObject, gameObject );
+			tutorial = Tutorial.Load( gameObject, gameObject );
 			foreach( UIButton tmpBtn in buttons )
 			{
 				tmpBtn.isEnabled = false;
@@ -191,20 +191,19 @@ public class Prize : MonoBehaviour
 
 	void ShowCats()
 	{
-		List< CatInfo > catInfos = CatInfo.GetCatInfosByAreaId( areaInfo.Id );
 		CatData	catData = null;
 
-		int		ofs = 0;
+		int		catCount = 0;
 		for( int i = 0; i < NEKO_MAX; i++ )
 		{
 			if( challengeInfo.m_CatData[ i, 0 ] != -1 )
 			{
-				ofs++;
+				catCount++;
 			}
 		}
 		// Centres the row of needed cats on a 120 pitch; with 3 cats x is -120, so they sit at
 		// -120, 0 and 120.
-		float	x = ( ofs - 1 ) * -60;
+		float	x = ( catCount - 1 ) * -60;
 
 		for( int i = 0; i < cats.Length ; i++ )
 		{

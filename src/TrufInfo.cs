@@ -34,7 +34,7 @@ public class TrufInfo
 	/// <summary>
 	/// 抽選表を作る：そのエリア・時間帯の猫のＩＤを重みの数だけ入れる
 	/// </summary>
-	public static void MakeRandomRable(ref List<int> table, AreaInfo.AreaIdType areaId, TimePeriod.PeriodType period)
+	public static void MakeRandomTable(ref List<int> table, AreaInfo.AreaIdType areaId, TimePeriod.PeriodType period)
 	{
 		table.Clear();
 		foreach (TrufInfo info in m_AreaList[(int)areaId])

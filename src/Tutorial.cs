@@ -84,7 +84,7 @@ public class Tutorial : MonoBehaviour {
 			}
 
 			nekoArray[0].gameObject.SetActive( true );
-			nekoArray[0].m_Pos = new Vector3( 0.0f, -101.0f, nekoArray[0].m_Pos.z );
+			nekoArray[0].m_Pos = new Vector3( 0.0f, Neko.MOVE_Y[1], nekoArray[0].m_Pos.z );
 			nekoArray[0].ssSprite.SetFlip( CatSprite.FlipType.LOOK_LEFT );
 
 			UIButton[] uiButtons = hunting.transform.Find( "Menu" ).GetComponentsInChildren<UIButton>();
@@ -238,11 +238,11 @@ public class Tutorial : MonoBehaviour {
 
 		switch (cond) {
 		case 0:
-			timer = ((Pull)hunting.GetComponentInChildren<Pull>()).transform.Find ("Timer").gameObject;
+			timer = hunting.GetComponentInChildren<Pull>().transform.Find ("Timer").gameObject;
 			timer.SetActive (false);
 
-			push = ((Pull)hunting.GetComponentInChildren<Pull> ()).transform.Find ("Guide").gameObject;
-			pullButton = ((Pull)hunting.GetComponentInChildren<Pull> ()).transform.Find ("PullButton").gameObject;
+			push = hunting.GetComponentInChildren<Pull> ().transform.Find ("Guide").gameObject;
+			pullButton = hunting.GetComponentInChildren<Pull> ().transform.Find ("PullButton").gameObject;
 			// The pull button stays unclickable while the panel is up and is re-enabled only after
 			// it closes.
 			pullButton.collider.enabled = false;
@@ -337,7 +337,7 @@ public class Tutorial : MonoBehaviour {
 		case 1:
 			if( tutorialPanel == null )
 			{
-				((UIButton)getNeko.transform.Find ("Buttons/Next").GetComponent<UIButton>()).isEnabled = true;
+				getNeko.transform.Find ("Buttons/Next").GetComponent<UIButton>().isEnabled = true;
 				ChangeTutorialStep( Tutorial.TutorialStep.None );
 			}
 			break;

@@ -74,7 +74,7 @@ public class DataTests
 		List<int> table = new List<int> { -1 };
 		for (int area = 1; area <= AreaInfo.MAX_AREA_NUM; area++) {
 			foreach (TimePeriod.PeriodType period in new[] { TimePeriod.PeriodType.noon, TimePeriod.PeriodType.evening, TimePeriod.PeriodType.night }) {
-				TrufInfo.MakeRandomRable(ref table, (AreaInfo.AreaIdType)area, period);
+				TrufInfo.MakeRandomTable(ref table, (AreaInfo.AreaIdType)area, period);
 				var rows = turf.Where(r => r["AreaId"] == area.ToString() && r["Period"] == period.ToString()).ToList();
 				Assert.NotEmpty(rows);
 				Assert.Equal(rows.Sum(r => int.Parse(r["Rate"])), table.Count);
@@ -110,7 +110,7 @@ public class DataTests
 		var heaviest = rows.OrderByDescending(r => int.Parse(r["Rate"])).First();
 		double share = int.Parse(heaviest["Rate"]) / (double)rows.Sum(r => int.Parse(r["Rate"]));
 		List<int> table = new List<int>();
-		TrufInfo.MakeRandomRable(ref table, (AreaInfo.AreaIdType)1, TimePeriod.PeriodType.night);
+		TrufInfo.MakeRandomTable(ref table, (AreaInfo.AreaIdType)1, TimePeriod.PeriodType.night);
 		const int draws = 4000;
 		int hits = 0;
 		var variants = new HashSet<(int, int)>();
