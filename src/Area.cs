@@ -3,8 +3,7 @@ using UnityEngine;
 public class Area : MonoBehaviour {
 	[SerializeField]
 	private GameObject m_ButtonRoot;        //エリアボタンの各パネルのルートオブジェクトのprefab
-	[SerializeField]
-	private static int AREA_ROW_NUM = 5;
+	private static int AREA_ROW_NUM = AreaInfo.MAX_AREA_NUM;
 	private AreaButton[] areaButtons = new AreaButton[AREA_ROW_NUM];
 	private UITexture[] selecteds = new UITexture[AREA_ROW_NUM];
 

@@ -12,7 +12,7 @@ public class AreaButton : MonoBehaviour {
 
     GameObject m_AreaObj;
 
-	public static AreaButton Load(GameObject parent, int id, Vector3 pos, GameObject areaObj) {
+	public static AreaButton Load(GameObject parent, int index, Vector3 pos, GameObject areaObj) {
 		// The position is set before the null check, so a failed load throws here instead of
 		// returning null.
 		AreaButton obj = parent.Load<AreaButton> ("Prefabs/AreaButton", parent);
@@ -20,7 +20,7 @@ public class AreaButton : MonoBehaviour {
 
 		if (obj != null) {
 			obj.appData = AppData.GetInstance ();
-			obj.arrayNum = id;
+			obj.arrayNum = index;
 			// Button i uses AreaInfos[i], so AreaInfos needs at least AREA_ROW_NUM entries.
 			obj.areaInfo = obj.appData.AreaInfos [obj.arrayNum];
             obj.m_AreaObj = areaObj;

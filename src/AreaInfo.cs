@@ -10,13 +10,11 @@ public class AreaInfo
 {
 	/// <summary>
 	/// エリアのID
+	/// top shares the value 1 with machida, so casting 1 back yields either name; max follows
+	/// roppongi and is 6, one past the last area.
 	/// </summary>
 	public enum AreaIdType
 	{
-		/// <summary>
-		/// top shares the value 1 with machida, so casting 1 back yields either name; max follows
-		/// roppongi and is 6, one past the last area.
-		/// </summary>
 		top = 1,	//	初期化用。町田
 		machida = 1,
 		shibuya,
@@ -41,9 +39,8 @@ public class AreaInfo
 	{
 		// Find returns null when no loaded area has this Id.
 		List<AreaInfo> areaInfos = AppData.GetInstance().AreaInfos;
-		AreaInfo retAreaInfo = (AreaInfo)areaInfos.Find(
+		return areaInfos.Find(
 			delegate(AreaInfo tmp)
 			{ return tmp.Id == areaId; });
-		return retAreaInfo;
 	}
 }

@@ -22,7 +22,7 @@ public class CollectionAreaButton : MonoBehaviour
         GameObject prefab = Resources.Load("Prefabs/CollectionAreaButton") as GameObject;
         if(null!=prefab)
         { 
-            GameObject button = (GameObject)GameObjectExtentions.Clone(prefab, parent, pos, Quaternion.identity, Vector3.one);
+            GameObject button = GameObjectExtentions.Clone(prefab, parent, pos, Quaternion.identity, Vector3.one);
             CollectionAreaButton buttonScr = button.GetComponent<CollectionAreaButton>();
             buttonScr.areaView = buttonScr.transform.Find("CollectionAreaButton").GetComponent<UITexture>();
             buttonScr.appData = AppData.GetInstance();

@@ -27,11 +27,11 @@ public static class CryptData
 					// dst.
 					using( CryptoStream cstream = new CryptoStream( dst, encryptor, CryptoStreamMode.Write ))
 					{
-                        int data;
+                        int readCount;
                         byte[] buf = new byte[1024];
-                        while ((data = src.Read(buf, 0, buf.Length)) > 0)
+                        while ((readCount = src.Read(buf, 0, buf.Length)) > 0)
                         {
-                            cstream.Write(buf, 0, data);
+                            cstream.Write(buf, 0, readCount);
                         }
 					}
 				}
@@ -65,11 +65,11 @@ public static class CryptData
 					// output.
 					using( CryptoStream cstream = new CryptoStream( src, decryptor, CryptoStreamMode.Read ) )
 					{
-                        int data;
+                        int readCount;
                         byte[] buf = new byte[1024];
-                        while ((data = cstream.Read(buf, 0, buf.Length)) > 0)
+                        while ((readCount = cstream.Read(buf, 0, buf.Length)) > 0)
                         {
-                            dst.Write(buf, 0, data);
+                            dst.Write(buf, 0, readCount);
                         }
 					}
 				}

@@ -9,11 +9,9 @@ public class HuntingManager : MonoBehaviour
 
 	private void Start()
 	{
-		string filepath = "Prefabs/Hunting";
+		GameObject prefab = Resources.Load("Prefabs/Hunting") as GameObject;
 
-		GameObject t = Resources.Load(filepath) as GameObject;
-
-		m_Obj = t.Clone(gameObject, Vector3.zero, Quaternion.identity, Vector3.one);
+		m_Obj = prefab.Clone(gameObject, Vector3.zero, Quaternion.identity, Vector3.one);
 
 	}
 

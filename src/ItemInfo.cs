@@ -48,9 +48,8 @@ public class ItemInfo
 	{
 		// Find returns null when no loaded item has this Id.
 		List<ItemInfo> itemInfos = AppData.GetInstance().ItemInfos;
-		ItemInfo retItemInfo = (ItemInfo)itemInfos.Find(
+		return itemInfos.Find(
 			delegate(ItemInfo tmp)
 			{ return tmp.Id == (int)itemId; });
-		return retItemInfo;
 	}
 }

@@ -65,10 +65,8 @@ internal static class OpenUrl
 	/// <returns></returns>
 	public static string GetMessage (string catName)
 	{
-		string message = string.Empty;
 		// Settings.SEND_MESSAGE takes the cat name as {0} and the store link as {1}.
-		message = string.Format(Settings.SEND_MESSAGE, catName, Settings.ANDROID_APP_URL );
-		return message;
+		return string.Format(Settings.SEND_MESSAGE, catName, Settings.ANDROID_APP_URL );
 	}
 
 }

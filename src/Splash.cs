@@ -7,8 +7,7 @@ public class Splash : MonoBehaviour
 
 	public static GameObject Load()
 	{
-		GameObject prefab = AppMain.CorrectInstance( "Prefabs/Splash" );
-		return prefab;
+		return AppMain.CorrectInstance( "Prefabs/Splash" );
 	}
 
 	void Start(){

@@ -3,11 +3,11 @@ using System;
 
 public class TimePeriod : MonoBehaviour {
 	
+	/// <summary>
+	/// Hours 6 to 15 are noon, 16 to 17 evening, and everything else, including 0 to 5, night.
+	/// </summary>
 	public enum PeriodType
 	{
-		/// <summary>
-		/// Hours 6 to 15 are noon, 16 to 17 evening, and everything else, including 0 to 5, night.
-		/// </summary>
 		noon=0,//AM06:00 PM04:00
 		evening,//PM04:00 PM06:00
 		night,//PM06:00 AM06:00

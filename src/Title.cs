@@ -13,7 +13,7 @@ public class Title : MonoBehaviour
 		GameObject prefab = AppMain.CorrectInstance( "Prefabs/Title" );
 
 		Title title				= prefab.GetComponent<Title>();
-		Transform titleMenu		= title.transform.Find( "Menu" ).transform;
+		Transform titleMenu		= title.transform.Find( "Menu" );
 
 		title.touchTweenAlpha	= titleMenu.Find( "TouchStart" ).GetComponent< TweenAlpha >();
 
@@ -72,7 +72,7 @@ public class Title : MonoBehaviour
 				break;
 
 			case "Delete":
-				Transform Debug = transform.Find( "Debug" ).transform;
+				Transform Debug = transform.Find( "Debug" );
 				UILabel DeleteLabel = Debug.Find( "DelteLabel" ).GetComponent< UILabel >();
 				if( AppData.GetInstance().DeletePlayerData() )
 				{
@@ -84,7 +84,7 @@ public class Title : MonoBehaviour
 				break;
 
 			case "Update":
-				Transform Debug2	= transform.Find( "Debug" ).transform;
+				Transform Debug2	= transform.Find( "Debug" );
 				UILabel UpdateLabel	= Debug2.Find( "DelteLabel" ).GetComponent< UILabel >();
 
 				SaveDataHandler.ChangeSaveData();

@@ -30,11 +30,11 @@ public class TouchWall : MonoBehaviour {
 			m_DisableCount = 0;
 		}
 		
-		collider.enabled = (m_DisableCount > 0) ? true : false;
+		collider.enabled = m_DisableCount > 0;
 	}
 	public void Disable(){
 		++m_DisableCount;
-		collider.enabled = (m_DisableCount > 0) ? true : false;
+		collider.enabled = m_DisableCount > 0;
 	}
 	public static TouchWall GetInstance(){
 		return instance;
