@@ -135,7 +135,7 @@ public class ChallengeInfo{
 		
 		// Every listed cat must have GotCount at least m_Count; a missing cat record fails the
 		// challenge, and a first row of -1 passes it.
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < Prize.NEKO_MAX; i++)
 		{
     		//不適切な情報の場合は、ネコ情報の格納を終了する。
     		int catNumber = temp.m_CatData[i, 0];

@@ -31,11 +31,11 @@ public class Character : MonoBehaviour
     /// </summary>
     public static Character Load(Transform parent, Vector3 pos, GameObject obj)
     {
-        GameObject clone = (GameObject)GameObjectExtentions.Clone((GameObject)Resources.Load("Prefabs/Character"), parent.gameObject, pos, Quaternion.identity, Vector3.one);
-        Character x = clone.GetComponent<Character>();
-        x.playerData = AppData.GetInstance().playerData;
-        x.collection = obj;
-        return x;
+        GameObject clone = GameObjectExtentions.Clone((GameObject)Resources.Load("Prefabs/Character"), parent.gameObject, pos, Quaternion.identity, Vector3.one);
+        Character character = clone.GetComponent<Character>();
+        character.playerData = AppData.GetInstance().playerData;
+        character.collection = obj;
+        return character;
     }
 
     void Awake()
@@ -60,8 +60,8 @@ public class Character : MonoBehaviour
     {
         Unload();
         // Frame 3 is used for gang cats and frame 2 for the rest.
-        int isRareIndex = isGang ? 3 : 2;
-        Background.mainTexture = (Texture2D)Resources.Load(string.Format("{0}/album_nekowaku{1}",Settings.ALBUM_TEXTURE_PATH,isRareIndex));
+        int frameIndex = isGang ? 3 : 2;
+        Background.mainTexture = (Texture2D)Resources.Load(string.Format("{0}/album_nekowaku{1}",Settings.ALBUM_TEXTURE_PATH,frameIndex));
     }
       
     public void Show(int id)

@@ -84,15 +84,15 @@ public class Collection : MonoBehaviour
             catInfos = CatInfo.GetAllRareCatInfo();
         }
 
-        int debugId;
+        int designId;
         if (areaId == CollectionArea.SPECIAL_ID)
         {
-            debugId = CollectionArea.SPECIAL_ID;
+            designId = CollectionArea.SPECIAL_ID;
         }else
         {
-            debugId = AreaInfo.GetAreaInfoById(areaId).DesignId;
+            designId = AreaInfo.GetAreaInfoById(areaId).DesignId;
         }
-        string fileName = string.Format("{0}/album_area_{1:00}", Settings.ALBUM_TEXTURE_PATH,debugId);
+        string fileName = string.Format("{0}/album_area_{1:00}", Settings.ALBUM_TEXTURE_PATH,designId);
         // The previous title texture is released before the new one loads, so paging does not keep
         // old textures in memory.
         Resources.UnloadAsset(title.mainTexture);
@@ -143,7 +143,6 @@ public class Collection : MonoBehaviour
         
         for (int i=0; i<buttons.Length; i++)
         {
-            string fileName = string.Format("{0}/album_num{1:00}", Settings.ALBUM_TEXTURE_PATH,int.Parse(strPercent.Substring(i,1)));
             percents[i].spriteName = string.Format ("album_num0{0}", int.Parse (strPercent.Substring (i, 1)));
             percents[i].transform.localPosition = new Vector3(180+i*30,305,-20);
         }

@@ -151,7 +151,7 @@ public class CollectionArea : MonoBehaviour
         
         // Four digits are used, with the cap of 9999. The digits are reversed, so texture 0 shows
         // the ones digit.
-        string strCaughtCount = string.Format(caughtCount.ToString("D4"), new object[0]);
+        string strCaughtCount = caughtCount.ToString("D4");
         char[] cStrCaughtCount = strCaughtCount.ToCharArray();
         System.Array.Reverse(cStrCaughtCount);
         

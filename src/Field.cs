@@ -21,7 +21,7 @@ public class Field : MonoBehaviour {
 	/// </summary>
 	private static Vector3 INIT_CLOUD_POS = new Vector3(-640, 480, 480 / 2);
 	private Vector3 scrollSpeed;
-	private Vector3 scrollPos;
+	private Vector3 scrollDelta;
 	private TimePeriod.PeriodType period;
 	private int currentAreaId;
 	private GameObject areaName;
@@ -69,10 +69,10 @@ public class Field : MonoBehaviour {
 
 	void Update () {
 		// 雲スクロール
-		scrollPos = scrollSpeed * Time.deltaTime;
+		scrollDelta = scrollSpeed * Time.deltaTime;
 
 		foreach ( UISprite cloud in clouds ) {
-			cloud.transform.localPosition += scrollPos;
+			cloud.transform.localPosition += scrollDelta;
 
 			// 画面外にかすかにでたのでリセット
 			if ( cloud.transform.localPosition.x > Math.Abs(INIT_CLOUD_POS.x) ) {

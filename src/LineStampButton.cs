@@ -32,7 +32,7 @@ internal class LineStampButton : MonoBehaviour
         GameObject res = Resources.Load("Prefabs/LineStampButton") as GameObject;
         if (res != null)
         {
-            GameObject obj = res.Clone(parent) as GameObject;//ゲームオブジェクトを作る
+            GameObject obj = res.Clone(parent);//ゲームオブジェクトを作る
             LineStampButton lineStampButton = obj.GetComponent<LineStampButton>();
             lineStampButton.transform.localPosition = pos;
 
@@ -82,7 +82,7 @@ internal class LineStampButton : MonoBehaviour
         //未チェックのLINEスタンプの場合のみ NEW マークを表示
         this.newIcon.enabled = false;
         // NEW shows only while this stamp's checked flag is none.
-        if ((PlayerData.Status)this.appData.playerData.GetCheckedLineStamp(id) == PlayerData.Status.none)
+        if (this.appData.playerData.GetCheckedLineStamp(id) == PlayerData.Status.none)
             newIcon.enabled = true;
         // Tells the list this button has finished loading; the list counts these down before it
         // enables input.

@@ -8,9 +8,6 @@ using System.IO.IsolatedStorage;
 /// </summary>
 public class LineStampDetails : MonoBehaviour
 {
-  /// <summary>
-  /// Not read anywhere in this class.
-  /// </summary>
   static int MAX_LINE_STAMP = 6;
 
   //LINEスタンプ画像

@@ -40,16 +40,16 @@ public class LineStampList : MonoBehaviour
     {
         //文字列からprefabを作る
         GameObject loadPrefab = AppMain.CorrectInstance("Prefabs/LineStamp");
-        LineStampList matList = loadPrefab.GetComponent<LineStampList>();
+        LineStampList stampList = loadPrefab.GetComponent<LineStampList>();
 
         //ボタン位置調整用
-        matList.buttonRoot = loadPrefab.transform.Find("ButtonRoot").gameObject;
+        stampList.buttonRoot = loadPrefab.transform.Find("ButtonRoot").gameObject;
 
         //子要素を取得
-        matList.buttons = loadPrefab.transform.Find("Buttons").GetComponentsInChildren<UITexture>();
+        stampList.buttons = loadPrefab.transform.Find("Buttons").GetComponentsInChildren<UITexture>();
 
         //現在のページ
-        matList.currentPageNum = pageNum;
+        stampList.currentPageNum = pageNum;
 
         return loadPrefab;
     }
@@ -68,8 +68,8 @@ public class LineStampList : MonoBehaviour
                 int index = row * MAX_STAMP_COL + col;
 
                 // 3x3 grid, 150 apart across and 170 down; slot (0,0) sits at (-150, 190).
-                Vector3 vertext = new Vector3(-150 + (col * 150), 190 - (row * 170), -100);
-                this.stampButton[index] = LineStampButton.Load(buttonRoot, vertext, this.gameObject);
+                Vector3 pos = new Vector3(-150 + (col * 150), 190 - (row * 170), -100);
+                this.stampButton[index] = LineStampButton.Load(buttonRoot, pos, this.gameObject);
             }
         }
 

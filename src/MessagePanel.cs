@@ -30,17 +30,17 @@ public class MessagePanel : MonoBehaviour
 		GameObject prefab = Resources.Load( "Prefabs/MessagePanel" ) as GameObject;
 		if ( prefab != null )
 		{
-			GameObject sprite = prefab.Clone( parent, pos, Quaternion.identity, Vector3.one );
-			MessagePanel dialog = sprite.GetComponent<MessagePanel>();
-			dialog.m_TextLabel = sprite.transform.Find("PanelTop/Message").GetComponent< UILabel >();
-			dialog.m_TweenArray = sprite.GetComponents<UITweener>();
+			GameObject clone = prefab.Clone( parent, pos, Quaternion.identity, Vector3.one );
+			MessagePanel dialog = clone.GetComponent<MessagePanel>();
+			dialog.m_TextLabel = clone.transform.Find("PanelTop/Message").GetComponent< UILabel >();
+			dialog.m_TweenArray = clone.GetComponents<UITweener>();
 			dialog.appData = AppData.GetInstance();
 			// Clicks stay off until the opening tweens finish, so a tap cannot skip a message
 			// mid-animation.
 			dialog.collider.enabled = false;
 			dialog.gameObject.SetActive( false );
 
-			return sprite;
+			return clone;
 		}
 
 		return null;

@@ -18,8 +18,7 @@ public class Money : MonoBehaviour
 	{
 
 		GameObject obj = Resources.Load("Prefabs/Money") as GameObject;
-		GameObject Clone = obj.Clone(parent, pos, Quaternion.identity, Vector3.one);
-		return Clone;
+		return obj.Clone(parent, pos, Quaternion.identity, Vector3.one);
 	}
 	private AudioSource m_Audio;
 	private GameObject m_Obj;
@@ -82,20 +81,20 @@ public class Money : MonoBehaviour
 	/// </summary>
 	public Vector3 GetPos(int KetaNum)
 	{
-		int temp = 0;
+		int spriteIndex = 0;
 		if(KetaNum == -1)
 		{
-			temp = 5;
+			spriteIndex = 5;
 		}
 		else
 		{
-			temp = 5 - KetaNum - 1;
+			spriteIndex = 5 - KetaNum - 1;
 		}
 
 		Vector3 returnPos;
 
-		returnPos.x = gameObject.transform.position.x / AppMain.GetInstance().transform.localScale.x + m_Sprites[temp].gameObject.transform.localPosition.x;
-		returnPos.y = gameObject.transform.position.y / AppMain.GetInstance().transform.localScale.y + m_Sprites[temp].gameObject.transform.localPosition.y;
+		returnPos.x = gameObject.transform.position.x / AppMain.GetInstance().transform.localScale.x + m_Sprites[spriteIndex].gameObject.transform.localPosition.x;
+		returnPos.y = gameObject.transform.position.y / AppMain.GetInstance().transform.localScale.y + m_Sprites[spriteIndex].gameObject.transform.localPosition.y;
 		returnPos.z = 0;
 
 		return returnPos;

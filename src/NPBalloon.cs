@@ -32,9 +32,8 @@ public class NPBalloon : MonoBehaviour {
 				objTwitter = transform.parent.Find("Buttons/Twitter").gameObject;
 				Show();
 
-				// Contribution index 0 belongs to the Line button and index 1 to Twitter, so Line
-				// is preferred when both are open.
-				if (appData.playerData.GetContribution(0) == PlayerData.Status.none) {
+				// Line is preferred when both are open.
+				if (appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == PlayerData.Status.none) {
 					currentOnObj = objLine;
 					SetPosition();
 				} else {
@@ -97,25 +96,25 @@ public class NPBalloon : MonoBehaviour {
 
 		// True only when the balloon moved to the other button, so the position tween restarts
 		// only on a move.
-		bool flag = false;
+		bool moved = false;
 		
 		// Switches to the other button only if that one is still none; otherwise it stays put and
 		// just replays the color tween.
-		if (currentOnObj.name == "Line" && appData.playerData.GetContribution(1) == PlayerData.Status.none) {
-			flag = true;
+		if (currentOnObj.name == "Line" && appData.playerData.GetContribution((int)OpenUrl.Contribution.Twitter) == PlayerData.Status.none) {
+			moved = true;
 			
 			// Change current balloon on
 			currentOnObj = objTwitter;
 			SetPosition();
-		} else if (currentOnObj.name == "Twitter" && appData.playerData.GetContribution(0) == PlayerData.Status.none) {
-			flag = true;
+		} else if (currentOnObj.name == "Twitter" && appData.playerData.GetContribution((int)OpenUrl.Contribution.LINE) == PlayerData.Status.none) {
+			moved = true;
 			
 			// Change current balloon on
 			currentOnObj = objLine;
 			SetPosition();
 		}
 
-		if (flag) {
+		if (moved) {
 			// Reset Tween Position
 			tweenPosition.Reset();
 			tweenPosition.Play(true);

@@ -120,9 +120,9 @@ public class NekoView : MonoBehaviour
 				// whole AccessoryType group.
 				SetSelectAcc(m_SelectAccObjName, Color.white);
 
-				string actStr = obj.name.Substring(3, 2);
-				int actNum = System.Convert.ToInt32(actStr);
-				switch (actNum) {
+				string accStr = obj.name.Substring(3, 2);
+				int accNum = System.Convert.ToInt32(accStr);
+				switch (accNum) {
 					case  0: m_Acc = CatSprite.AccessoryType.none; break;
 					case  1: m_Acc = CatSprite.AccessoryType.ac_ribon; break;
 					case  2: m_Acc = CatSprite.AccessoryType.ac_megane; break;
@@ -183,7 +183,6 @@ public class NekoView : MonoBehaviour
 	public void SetSelectAcc(string objName, Color color)
 	{
 		UILabel uiLabel;
-		string actStr = objName.Substring(3, 2);
 		uiLabel = transform.Find("AccessoryType/" + objName).GetComponent<UILabel>();
 		uiLabel.color = color;
 	}

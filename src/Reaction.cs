@@ -61,18 +61,18 @@ public class Reaction : SsSprite
     private void    ResetReaction( ReactionType reaction, CatSprite.FlipType dir )
     {
         // Places the bubble 50 to the right when the cat faces left, otherwise 50 to the left.
-        int nekoDir = ( dir == CatSprite.FlipType.LOOK_LEFT ) ? 50 : -50;
+        int offsetX = ( dir == CatSprite.FlipType.LOOK_LEFT ) ? 50 : -50;
         
-        AnimationType eReaction = (AnimationType)System.Enum.ToObject(typeof(AnimationType), (int)reaction);
+        AnimationType eReaction = (AnimationType)(int)reaction;
         if(animationArray[((int)(eReaction) * 2) + (int)(dir)] == null)
         {
             // The file suffix is the side the bubble sits on, opposite to the facing value, in
-            // line with nekoDir.
+            // line with offsetX.
             string arrow = (dir == CatSprite.FlipType.LOOK_LEFT) ? "r" : "l";
             animationArray[((int)(eReaction) * 2) + (int)(dir)]  = (SsAnimation)Resources.Load( string.Format( "Sprites/reaction/exp/assets/{0}_{1}_ssa", eReaction.ToString( ), arrow ) );
         }
 
-        transform.localPosition = new Vector3( nekoDir, 150f, -0.1f );
+        transform.localPosition = new Vector3( offsetX, 150f, -0.1f );
         
         // アニメ切り替え
         if( Animation != animationArray[((int)(eReaction) * 2) + (int)(dir)] )

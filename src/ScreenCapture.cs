@@ -92,12 +92,12 @@ public class ScreenCapture : MonoBehaviour
 		texture2D.Apply();
 
 		// ここでJpgを保存するclassを新規作成
-		JPGEncoder JPEncoder =new JPGEncoder(texture2D.GetPixels(),TEXTURE_WIDTH, TEXTURE_HEIGHT,100);  //Unityで扱うTexture2DはJPEGのデータと互換性を持たないため、ここで一度変換。
+		JPGEncoder encoder =new JPGEncoder(texture2D.GetPixels(),TEXTURE_WIDTH, TEXTURE_HEIGHT,100);  //Unityで扱うTexture2DはJPEGのデータと互換性を持たないため、ここで一度変換。
 		// Encodes at quality 100 from the pixel array; the bytes are only ready after doEncoding.
-		JPEncoder.doEncoding();                       //スキャン対象のTextureを書く
+		encoder.doEncoding();                       //スキャン対象のTextureを書く
 
 		// 保存
-		File.WriteAllBytes( path, JPEncoder.GetBytes());
+		File.WriteAllBytes( path, encoder.GetBytes());
 		// ここまで
 
 		// テクスチャとアクティブに設定していたレンダリングデータを破棄

@@ -67,27 +67,27 @@ public class TextLoader
 			// A plain split with no quote handling, so a field must not contain the separator.
 			string[] fieldNames = text.Split(new char[]{this.getSeparatorChar()});
 			PropertyInfo[] properties = type.GetProperties();
-			bool flag = false;
-			PropertyInfo[] array = new PropertyInfo[fieldNames.Length];
+			bool anyColumnMatched = false;
+			PropertyInfo[] columnProperties = new PropertyInfo[fieldNames.Length];
 			for (int i = 0; i < fieldNames.Length; i++)
 			{
-				System.Func<PropertyInfo,bool> mn = delegate(PropertyInfo x)
+				System.Func<PropertyInfo,bool> matchesHeader = delegate(PropertyInfo x)
 				{
 					// A header is first mapped through PropertyNameMap, then compared to the
 					// property name case-sensitively.
 					return string.Equals(x.Name, this.getPropertyName(fieldNames[i]));
 				};
-				PropertyInfo propertyInfo = properties.FirstOrDefault(mn);
+				PropertyInfo propertyInfo = properties.FirstOrDefault(matchesHeader);
 				// Read-only properties are always dropped; with OnlyReadWrite set, write-only ones
 				// are dropped as well.
 				if (propertyInfo != null && (!propertyInfo.CanWrite || (this.textLoaderOption.OnlyReadWrite && !propertyInfo.CanRead)))
 				{
 					propertyInfo = null;
 				}
-				flag |= (propertyInfo != null);
-				array[i] = propertyInfo;
+				anyColumnMatched |= (propertyInfo != null);
+				columnProperties[i] = propertyInfo;
 			}
-			if (!flag)
+			if (!anyColumnMatched)
 			{
 				return list;
 			}
@@ -96,39 +96,39 @@ public class TextLoader
 				string[] values = text.Split(new char[]{this.getSeparatorChar()});
 				// A short row fills only the leading columns; extra values beyond the header are
 				// ignored.
-				int num = Math.Min(array.Length, values.Length);
-				T t = new T();
-				for (int j = 0; j < num; j++)
+				int columnCount = Math.Min(columnProperties.Length, values.Length);
+				T record = new T();
+				for (int j = 0; j < columnCount; j++)
 				{
 					//実際に読み込んだ値
-					string text2 = values[j].Replace("\\n", "\n");
-					PropertyInfo propertyInfo2 = array[j];
-					if (!(propertyInfo2 == null))
+					string cell = values[j].Replace("\\n", "\n");
+					PropertyInfo property = columnProperties[j];
+					if (property != null)
 					{
-						System.Func<string,object> decoder = this.getDecoder(propertyInfo2.Name);
+						System.Func<string,object> decoder = this.getDecoder(property.Name);
 						// An empty cell leaves non-string properties at their default and sets
 						// string properties to "".
-						if (text2.Length > 0)
+						if (cell.Length > 0)
 						{
 							if (decoder != null)
 							{
-								propertyInfo2.SetValue(t, decoder(text2), null);
+								property.SetValue(record, decoder(cell), null);
 							}
 							else
 							{
 								// With no custom decoder, TypeDescriptor's converter for the
 								// property type parses the text.
-								object value = TypeDescriptor.GetConverter(propertyInfo2.PropertyType).ConvertFrom(text2);
-								propertyInfo2.SetValue(t, value, null);
+								object value = TypeDescriptor.GetConverter(property.PropertyType).ConvertFrom(cell);
+								property.SetValue(record, value, null);
 							}
 						}
-						else if (typeof(string).Equals(propertyInfo2.PropertyType))
+						else if (typeof(string).Equals(property.PropertyType))
 						{
-							propertyInfo2.SetValue(t, string.Empty, null);
+							property.SetValue(record, string.Empty, null);
 						}
 					}
 				}
-				list.Add(t);
+				list.Add(record);
 			}
 		}
 		return list;
